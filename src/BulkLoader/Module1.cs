@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.IO;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.Data;
+using Microsoft.VisualBasic;
+
+namespace Bulkloader
+{
+    static class Module1
+    {
+        static string tablename = "";
+        static string inputfile = "";
+        static int Lines = 0;
+        static int totallc = 0;
+        static DataSet dt = new DataSet();
+        static string CONNSTRING = "data source=dbserver.example;initial catalog=Coldabgleich;persist security info=False;workstation id=;packet size=4096;user id=sa;password=<password>";
+
+        static object[] arg = Environment.GetCommandLineArgs();
+        [STAThread]
+        public static void Main()
+        {
+            FileSystem.FileOpen(5, ApplicationPath() + "loadjournal.txt", OpenMode.Append, OpenAccess.Write, OpenShare.Default, -1);
+
+            // arg[0] is the program path, so the table, input file and chunk size start at index
+            // 1.
+            tablename = Convert.ToString(arg[1]);
+            inputfile = Convert.ToString(arg[2]);
+            Lines = Convert.ToInt32(arg[3]);
+            Console.WriteLine("Tabelle: " + tablename);
+            Console.WriteLine("Inputfi: " + inputfile);
+            FileSystem.FileOpen(1, ApplicationPath() + @"\connstring.txt", OpenMode.Input, OpenAccess.Read, OpenShare.Default, -1);
+            // The first value read from connstring.txt replaces the built-in connection text.
+            FileSystem.Input(1, ref CONNSTRING);
+            FileSystem.FileClose(new int[] { 1 });
+            Load_data();
+            FileSystem.FileClose(new int[] { 5 });
+        }
+        public static string ApplicationPath()
+        {
+            return Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + @"\";
+        }
+        private static void Load_data()
+        {
+            int counter = 0;
+            string line;
+            StreamReader file = new StreamReader(inputfile, Encoding.Default);
+            StreamWriter fo = new StreamWriter((inputfile + ".tmp"), false, Encoding.Unicode);
+
+            while (!file.EndOfStream)
+            {
+                line = file.ReadLine();
+                fo.WriteLine(line);
+                counter++;
+                totallc++;
+                // A chunk is sent each time Lines rows have been copied. For example, with Lines =
+                // 1000 and 2500 input rows, loads happen after rows 1000 and 2000, and the final
+                // call loads the last 500.
+                if (counter > (Lines - 1))
+                {
+                    DateTime t = DateAndTime.Now;
+                    Console.WriteLine(t.ToString() + ": Rows G: " + counter.ToString());
+                    counter = 0;
+                    fo.Flush();
+                    fo.Close();
+                    // The writer is closed before loading so the adapter reads a complete temp
+                    // file.
+                    Bulkloader(inputfile + ".tmp");
+                    fo.Dispose();
+                    // A new writer overwrites the temp file, so each chunk holds only its own
+                    // rows.
+                    fo = new StreamWriter((inputfile + ".tmp"));
+                }
+            }
+            fo.Flush();
+            fo.Close();
+            // This loads the rows left after the last full chunk. If the total is an exact
+            // multiple of Lines, the temp file is empty here.
+            Bulkloader(inputfile + ".tmp");
+            Console.WriteLine("Ende");
+            DateTime t1 = DateAndTime.Now;
+            FileSystem.WriteLine(5, new object[] { t1.ToString() + (" " + inputfile + " Total Rows:" + totallc.ToString()) });
+            Console.WriteLine();
+        }
+
+        public static void Bulkloader(string filename)
+        {
+            MyNameSpace.CSVDataAdapter cd = new MyNameSpace.CSVDataAdapter(filename, false, '\t');
+            using (SqlBulkCopy b = new SqlBulkCopy(CONNSTRING))
+            {
+                // dt is shared across chunks, so it is cleared to make Tables[0] this chunk's
+                // rows.
+                dt.Tables.Clear();
+                cd.Fill(dt, "Daten");
+                Console.WriteLine(DateAndTime.Now.ToString() + ": Rows I: " + dt.Tables[0].Rows.Count.ToString());
+                b.DestinationTableName = tablename;
+                SET_COLUMNAMES(tablename);
+                b.WriteToServer(dt.Tables[0]);
+            }
+        }
+        private static void SET_COLUMNAMES( object TABLENAME)
+        {
+                SqlConnection cn = new SqlConnection();
+                SqlDataAdapter da = new SqlDataAdapter("", cn);
+                DataSet ds;
+                 SqlCommand cmd = new SqlCommand();
+                 ds = new DataSet();
+                
+                cmd.CommandText = "Select name from sys.columns where object_id = OBJECT_ID(@table) order by column_id";
+                cmd.Parameters.AddWithValue("@table", Convert.ToString(TABLENAME));
+                cmd.CommandType = CommandType.Text;
+                cmd.Connection = cn;
+                try
+                {
+                    cn.ConnectionString = Module1.CONNSTRING;
+                    cn.Open();
+                    da.SelectCommand = cmd;
+                    da.Fill(ds, "Datatable1");
+                    // Names are assigned by position: the i-th file column takes the name of the
+                    // i-th table column in column_id order.
+                    for (int i = 0; i <= (ds.Tables[0].Rows.Count - 1); ++i)
+                        dt.Tables[0].Columns[i].ColumnName = Convert.ToString(ds.Tables[0].Rows[i][0]);
+                }
+                catch (System.Exception e)
+                {
+                }
+                finally
+                {
+                    cn.Close();
+                    da.Dispose();
+                    cmd.Dispose();
+                }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+#pragma warning disable 1591
+
+namespace Bulkloader.My {
+    
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "8.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+    internal class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.ConsoleApplicationBase {
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public MyApplication() : 
+                base() {
+        }
+    }
+}
+
+#pragma warning restore 1591
