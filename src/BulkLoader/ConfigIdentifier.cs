@@ -517,10 +517,11 @@ namespace BulkLoader
                     using (OracleCommand command = new OracleCommand(sql2, con))
                     {
                         command.Connection.Open();
-                        // The new package id is the current maximum plus one. It is read on its
-                        // own connection open and closed just before the insert, with no lock in
-                        // between.
-                        packageid = Convert.ToInt16(command.ExecuteScalar());
+                        // The new package id is the current maximum plus one, 1 for an empty
+                        // table. It is read on its own connection open and closed just before the
+                        // insert, with no lock in between.
+                        object maxPackageId = command.ExecuteScalar();
+                        packageid = Convert.IsDBNull(maxPackageId) ? 0 : Convert.ToInt16(maxPackageId);
                         command.Connection.Close();
                     }
 

@@ -1,4 +1,3 @@
-using PrireVik.AMI.Tools.BulkLoader.Persister.Oracle.GenericPersisters;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

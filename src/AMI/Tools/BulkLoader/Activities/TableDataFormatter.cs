@@ -4,18 +4,6 @@ using System.Text;
 
 namespace PrireVik.AMI.Tools.BulkLoader.Activities
 {
-    public class TableFormatterParameters
-    {
-        public string DatabaseName { get; set; }
-        public string DateFormat { get; set; }
-        public string DateTimeFormat { get; set; }
-        public DateTime ActivityDateTime { get; set; }
-        public int EndpointsCount { get; set; }
-        public string FolderPath { get; set; }
-        public int StartingEndPointID { get; set; }
-        public int StartingSerialNumber { get; set; }
-    }
-
     /// <summary>
     /// Writes one control file per table and splits the endpoint range into .dat files of at most
     /// NoOfEndpointPerFileChunk records each.
@@ -25,6 +13,18 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
         public delegate void SqlLoaderFileCreationEventHandler(SqlLoaderFileCreationEventArgs eventArgs);
 
         public event SqlLoaderFileCreationEventHandler SqlLoaderFileCreation;
+
+        /// <summary>
+        /// Characters a formatted ID takes in a record, used to estimate RecordSize.
+        /// </summary>
+        protected const int SpecifierLength = 7;
+
+        /// <summary>
+        /// Characters of the line end after each record ("\r\n").
+        /// </summary>
+        protected const int NewLineSize = 2;
+
+        protected const int EnterCharecter = NewLineSize;
 
         public TableFormatterParameters Parameters { get; private set; }
 

@@ -4,7 +4,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
     using System.Collections.Generic;
     using System.Configuration;
     using System.IO;
-    using Data = PrireVik.Simulation.Tools.BulkLoader.Data;
     using WPF = PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.EnumNormalization;
 
     /// <summary>
@@ -39,6 +38,14 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// </summary>
         /// <value>The parameters.</value>
         private EndpointNormalizationBulkLoaderActivityParameters Parameters { get { return parameters; } set { parameters = value; } }
+
+        /// <summary>
+        /// Property indicates ExpectedExecutionTime
+        /// </summary>
+        public long ExpectedExecutionTime
+        {
+            get { throw new NotSupportedException(); }
+        }
 
         /// <summary>
         /// Gets an informational value containing the name of the Task
@@ -249,7 +256,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                 // the remainder batch gets 20 endpoints from 1080.
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     // Each batch is stamped with its own entry's install date and service
                     // location. Every batch gets the same StartingSerialNumber.
@@ -378,7 +385,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     // Every batch gets the same collector ID range, model, IP address and type
                     // settings. Only the date, start ID and count differ between batches.
@@ -526,7 +533,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     // The meter model and DcwVersion are the same for every batch. Only the date
                     // and ID range change from batch to batch.
@@ -605,7 +612,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     var parameters      =   new TableFormatterParameters()
                                             {
@@ -770,7 +777,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     var parameters      =   new EventLogTableFormatterParameters()
                                             {
@@ -845,7 +852,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 int startingId = Parameters.StartingEndPointID;
                 int count = 0;
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     var parameters      =   new TableFormatterParameters()
                                             {
@@ -1029,14 +1036,14 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// </summary>
         /// <param name="listOfInstallationDetails">The list of installation details.</param>
         /// <returns></returns>
-        private DateTime GetMinimumInstallationDate(List<Data.InstallationDetails> listOfInstallationDetails)
+        private DateTime GetMinimumInstallationDate(List<InstallationDetails> listOfInstallationDetails)
         {
             // The search starts from the default date, so the result is never later than
             // DefaultActivityDateTime. An empty or null list returns the default date unchanged.
             DateTime        earliestInstallDate     =   DefaultActivityDateTime;
             if (listOfInstallationDetails != null)
             {
-                foreach (Data.InstallationDetails installationDetails in Parameters.InstallationDetails)
+                foreach (InstallationDetails installationDetails in Parameters.InstallationDetails)
                 {
                     // Strict comparison: when dates are equal, the earlier value is kept, which
                     // makes no difference to the result.

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Windows.Forms;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
 
 

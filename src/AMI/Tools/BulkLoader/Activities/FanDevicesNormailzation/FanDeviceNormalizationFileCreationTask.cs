@@ -5,6 +5,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
     using System.IO;
     using PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation;
     using PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization;
+    using CollectorsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.CollectorsTableDataFormatter;
+    using RFCollectorsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.RFCollectorsTableDataFormatter;
+    using RFEndpointPropertiesTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.RFEndpointPropertiesTableDataFormatter;
+    using EventLogTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.EventLogTableDataFormatter;
+    using EndpointDeploymentStatisticsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.EndpointDeploymentStatisticsTableDataFormatter;
 
     /// <summary>
     /// Writes one loader data file per target table and records each file so the loader task can
@@ -155,7 +160,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                 StartingSerialNumber = Parameters.StartingSerialNumber
             };
 
-            tableDataFormatter = new MetersTableDataFormatter(parameters);
+            tableDataFormatter = new MeterTableDataFormatter(parameters);
             tableDataFormatter.SqlLoaderFileCreation += this.ProgressTracker;
             tableDataFormatter.GenerateLoaderFiles();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using PrireVik.Simulation.Tools.BulkLoader.Data;
 using System.IO;
 
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PrireVik.Simulation.Tools.BulkLoader.Data;
 using System.IO;
 
 

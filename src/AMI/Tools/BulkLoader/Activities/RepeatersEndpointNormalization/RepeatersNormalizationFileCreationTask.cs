@@ -1,6 +1,5 @@
 namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalization
 {
-    using PrireVik.Tools.BulkLoader;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

@@ -5,7 +5,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
     using System.Diagnostics;
     using System.IO;
 
-    using PrireVik.Tools.BulkLoader;
 
     public class RepeatersNormalizationSqlLoaderTask : IBulkLoaderActivityTask
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUSIMInsertion;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader
 {

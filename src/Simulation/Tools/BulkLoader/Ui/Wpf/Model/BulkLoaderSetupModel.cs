@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data.SqlClient;
-using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command;
-using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Resources;
 using PrireVik.Simulation.Tools.BulkLoader.Uploader;
 using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities;
-using System.Windows;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Model
 {

@@ -1,6 +1,5 @@
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
-using PrireVik.AMI.Tools.BulkLoader.Persister.Oracle.GenericPersisters;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMSEndpointNormalization
 {

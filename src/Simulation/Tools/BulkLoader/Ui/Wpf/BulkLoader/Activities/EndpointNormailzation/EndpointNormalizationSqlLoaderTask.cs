@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 
 using PrireVik.AMI.Tools.BulkLoader.Activities;
 

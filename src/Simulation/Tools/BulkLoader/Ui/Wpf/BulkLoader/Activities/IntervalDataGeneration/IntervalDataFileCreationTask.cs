@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
-using System.Data.OleDb;
 using System.Threading;
 using System.Threading.Tasks;
 using PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation;

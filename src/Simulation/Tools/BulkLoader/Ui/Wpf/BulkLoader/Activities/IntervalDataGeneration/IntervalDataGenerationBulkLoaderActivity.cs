@@ -5,7 +5,6 @@ using System.IO;
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
 using PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation;
-using System.Data.OleDb;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.IntervalDataGeneration
 {

@@ -102,7 +102,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 int startingEndPointID = Parameters.StartingEndpointID;
                 int totalEndpointGenerated = 0;
 
-                foreach (EndpointNormailzation.InstallationDetails installationAndEndpointDetails in Parameters.InstallationDetails)
+                foreach (PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails installationAndEndpointDetails in Parameters.InstallationDetails)
                 {
                     // Convert.ToInt32 rounds the fractional day count to nearest, with ties going
                     // to even, rather than truncating.

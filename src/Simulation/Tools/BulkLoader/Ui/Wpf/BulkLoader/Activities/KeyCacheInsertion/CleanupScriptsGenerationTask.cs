@@ -1,12 +1,9 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Windows;
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
 using PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation;
-using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Utility;
-using PrireVik.Utilities;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyCacheInsertion
 {

@@ -1,7 +1,6 @@
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
 {
     using PrireVik.AMI.Tools.BulkLoader.Activities;
-    using System.Windows;
     /// <summary>
     /// Represents the activity task responsible for loading the files generated to the database.
     /// </summary>

@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.IntervalDataGeneration
+{
+    /// <summary>
+    /// Loads one data file with SQLLDR.exe; several of these run in parallel as Tasks.
+    /// </summary>
+    public class SqlLoaderTask
+    {
+        private SqlLoaderTaskParameters Parameters { get; set; }
+
+        public SqlLoaderTask(SqlLoaderTaskParameters parameters)
+        {
+            Parameters = parameters;
+        }
+
+        /// <summary>
+        /// Runs the load and waits for it; a failed load throws, so the waiting Task faults.
+        /// </summary>
+        public void Execute1()
+        {
+            string arguments = string.Format("userid={0}/\"{1}\"@{2}/{3} control={4} data={5} log={6}",
+                Parameters.DatabaseSchemaName, Parameters.Password, Parameters.HostName, Parameters.ServiceName,
+                Parameters.ControlFileName, Parameters.DataFileName, Parameters.LogFileName);
+
+            using (Process process = new Process())
+            {
+                process.StartInfo = new ProcessStartInfo("SQLLDR.exe", arguments)
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    CreateNoWindow = true
+                };
+                process.Start();
+                process.BeginOutputReadLine();
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new Exception(string.Format("SQLLDR.exe failed to load '{0}', see '{1}'", Parameters.DataFileName, Parameters.LogFileName));
+                }
+            }
+
+            if (Parameters.DeleteDataFileAfterLoading)
+            {
+                File.Delete(Parameters.DataFileName);
+            }
+        }
+    }
+}
