@@ -2,7 +2,8 @@
 // members that BulkLoader calls are here; each hands on to PostgreSQL through Npgsql. The Oracle
 // connection string names the PostgreSQL server (HOST, PORT), the database (SERVICE_NAME) and the
 // role (user id, password). The SQL runs as written, except for the two forms PostgreSQL cannot
-// run: "seq.NEXTVAL" becomes "nextval('seq')" and "NOCACHE" becomes "CACHE 1".
+// run: "seq.NEXTVAL" becomes "nextval('seq')", "NOCACHE" becomes "CACHE 1", and the subquery of
+// "MERGE INTO t USING (SELECT ...) ON (...)" gets the alias that PostgreSQL requires.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -177,6 +178,7 @@ namespace Oracle.DataAccess.Client
         internal static string Rewrite(string sql)
         {
             sql = Regex.Replace(sql, @"\b([A-Za-z_][A-Za-z0-9_$#]*)\.NEXTVAL\b", "nextval('$1')", RegexOptions.IgnoreCase);
+            sql = Regex.Replace(sql, @"(\bMERGE\s+INTO\b[\s\S]*?\bUSING\s*\([\s\S]*\))(\s*ON\s*\()", "$1 merge_source$2", RegexOptions.IgnoreCase);
             return Regex.Replace(sql, @"\bNOCACHE\b", "CACHE 1", RegexOptions.IgnoreCase);
         }
     }

@@ -6,7 +6,6 @@ CREATE TABLE meterconfiguration (meterconfigurationid int PRIMARY KEY, meterconf
 CREATE TABLE lpsets (lpsetid int PRIMARY KEY, meterconfigurationid int);
 CREATE TABLE lpchannels (lpsetid int, channelnumber int, datadefinitionid int, PRIMARY KEY (lpsetid, channelnumber));
 CREATE TABLE servicelocation (servicelocationid int PRIMARY KEY, branchcode varchar(50));
-CREATE TABLE rssdevices (rssdeviceid int PRIMARY KEY);
 CREATE TABLE endpointhistory (endpointhistoryid int PRIMARY KEY);
 CREATE TABLE lcsbasicsetting (lcsbasicsettingid int PRIMARY KEY);
 CREATE TABLE lcstempsetting (lcstempsettingid int PRIMARY KEY);

@@ -40,26 +40,31 @@ namespace BulkLoader.Tests
         [Fact]
         public void SequencesMoveSoTheNextValueFollowsTheTarget()
         {
-            ConfigIdentifier.UpdateSequence(500, "EVENTLOG_EVENTLOGID_SEQ", Cc, false, 0);
-            Assert.Equal(501L, Db.Scalar("bulkloader", "cc", "SELECT nextval('EVENTLOG_EVENTLOGID_SEQ')"));
+            // A sequence as stubs/db sets them up: nothing handed out yet.
+            Db.Execute("bulkloader", "cc", "DROP SEQUENCE IF EXISTS test_seq; CREATE SEQUENCE test_seq MINVALUE 0 START 0; SELECT nextval('test_seq')");
+            ConfigIdentifier.UpdateSequence(500, "TEST_SEQ", Cc, false, 0);
+            Assert.Equal(501L, Db.Scalar("bulkloader", "cc", "SELECT nextval('test_seq')"));
 
             // A load of 40 records reserves the next 40 values.
-            ConfigIdentifier.AlterSequence("EVENTLOG_EVENTLOGID_SEQ", Cc, 40, true, 20);
-            Assert.Equal(542L, Db.Scalar("bulkloader", "cc", "SELECT nextval('EVENTLOG_EVENTLOGID_SEQ')"));
+            ConfigIdentifier.AlterSequence("TEST_SEQ", Cc, 40, true, 1);
+            Assert.Equal(542L, Db.Scalar("bulkloader", "cc", "SELECT nextval('test_seq')"));
 
-            Db.Execute("bulkloader", "cc", "INSERT INTO rssdevices VALUES (900)");
-            ConfigIdentifier.AlterSequence("RSSDEVICES_RSSDEVICEID_SEQ", "rssdeviceid", "rssdevices", Cc, false, 0);
-            Assert.Equal(901L, Db.Scalar("bulkloader", "cc", "SELECT nextval('RSSDEVICES_RSSDEVICEID_SEQ')"));
+            // Aligned to the table's highest ID.
+            int highest = ConfigIdentifier.GetMaxMeterProgramId() + 700;
+            Db.Execute("bulkloader", "cc", "INSERT INTO meterprogram VALUES (" + highest + ", 'test')");
+            ConfigIdentifier.AlterSequence("TEST_SEQ", "meterprogramid", "meterprogram", Cc, false, 0);
+            Assert.Equal(highest + 1L, Db.Scalar("bulkloader", "cc", "SELECT nextval('test_seq')"));
         }
 
         [Fact]
         public void SpuIdRangeMustBeFreeAndFullyRecorded()
         {
+            Db.Execute("spusim", "spusim", "DELETE FROM SPUSimulationParameters WHERE spuId BETWEEN 7001 AND 7004; DELETE FROM SPUSerialNumbers WHERE spuId BETWEEN 7001 AND 7004");
             Db.Execute("spusim", "spusim", "INSERT INTO SPUSerialNumbers VALUES (7001, 'S7001'), (7002, 'S7002'), (7003, 'S7003')");
             Assert.True(ConfigIdentifier.ValidateSpuIdRange(7001, 7003));
             Assert.False(ConfigIdentifier.ValidateSpuIdRange(7001, 7004));
 
-            Db.Execute("spusim", "spusim", "INSERT INTO SPUSimulationParameters (spuSimulatorId, spuId) VALUES (7002, 7002)");
+            Db.Execute("spusim", "spusim", "INSERT INTO SPUSimulationParameters (spuSimulatorId, spuId) VALUES (97002, 7002)");
             Assert.False(ConfigIdentifier.ValidateSpuIdRange(7001, 7003));
         }
 

@@ -9,6 +9,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
     using RFCollectorsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.RFCollectorsTableDataFormatter;
     using RFEndpointPropertiesTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.RFEndpointPropertiesTableDataFormatter;
     using EventLogTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.EventLogTableDataFormatter;
+    using EndpointsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.EndpointsTableDataFormatter;
     using EndpointDeploymentStatisticsTableDataFormatter = PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization.EndpointDeploymentStatisticsTableDataFormatter;
 
     /// <summary>
@@ -160,7 +161,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                 StartingSerialNumber = Parameters.StartingSerialNumber
             };
 
-            tableDataFormatter = new MeterTableDataFormatter(parameters);
+            tableDataFormatter = new MetersTableDataFormatter(parameters);
             tableDataFormatter.SqlLoaderFileCreation += this.ProgressTracker;
             tableDataFormatter.GenerateLoaderFiles();
         }

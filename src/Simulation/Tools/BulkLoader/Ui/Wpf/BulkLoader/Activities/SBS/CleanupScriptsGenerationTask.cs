@@ -76,7 +76,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
         {
             StringBuilder sql = new StringBuilder();
 
-            int startEPID = Parameters.StartingEndPointID;
+            // The FAN device endpoints come first, right before the meters' range.
+            int startEPID = Parameters.StartingFanDeviceEndPointID;
             // Inclusive end: with start 1000 and count 500, the IDs run from 1000 to 1499.
             int endEPID = Parameters.StartingEndPointID + Parameters.EndpointsCount - 1;
 
@@ -85,7 +86,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
             sql.AppendLine();
 
             //Generate the Delete Collectors script
-            sql.AppendFormat("delete from Collectors where collectorid between {0} and {1};", startEPID, endEPID);
+            sql.AppendFormat("delete from Collectors where collectorid between {0} and {1};", Parameters.MinimumCollectorID, Parameters.MaximumCollectorID);
             sql.AppendLine();
 
             //Generate the Commit SQL

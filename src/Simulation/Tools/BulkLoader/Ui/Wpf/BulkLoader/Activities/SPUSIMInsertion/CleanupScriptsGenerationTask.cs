@@ -71,17 +71,16 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         {
             var script = new StringBuilder();
 
-            // Ids are taken to start one past the starting id. For example, StartingEndPointID
-            // 1000 with 50 M2M and 30 SBS endpoints gives the range 1001 to 1080.
-            var minimumEndPointId = Parameters.StartingEndPointID + 1;
+            // The ranges start at the starting ids, as the file creation task writes them. For
+            // example, StartingEndPointID 1000 with 50 M2M and 30 SBS endpoints gives the range
+            // 1000 to 1079; HV endpoints follow the M2M ones.
+            var minimumEndPointId = Parameters.StartingEndPointID;
 
-            // HVEndpointsCount is not part of the range, so HV endpoints fall outside these
-            // deletes.
-            var maximumEndPointId = Parameters.StartingEndPointID + Parameters.M2MEndpointsCount + Parameters.SBSEndpointsCount;
+            var maximumEndPointId = Parameters.StartingEndPointID + Parameters.M2MEndpointsCount + Parameters.SBSEndpointsCount + Parameters.HVEndpointsCount - 1;
 
-            var minimumCollectorId = Parameters.StartingCollectorID + 1;
+            var minimumCollectorId = Parameters.StartingCollectorID;
 
-            var maximumCollectorId = Parameters.StartingCollectorID + Parameters.SBSCollectorsCount + Parameters.M2MCollectorsCount;
+            var maximumCollectorId = Parameters.StartingCollectorID + Parameters.SBSCollectorsCount + Parameters.M2MCollectorsCount - 1;
 
             #region Disable Constraint
 
@@ -144,8 +143,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
 
             #endregion Enable Constraint
 
-            // The file name uses the starting id, not the minimum id. For the example above it is
-            // DeleteScripts_1000_1080.sql. An existing file with that name is overwritten.
+            // The file name carries the endpoint range; for the example above it is
+            // DeleteScripts_1000_1079.sql. An existing file with that name is overwritten.
             TextWriter writer = new StreamWriter(Path.Combine(Parameters.FolderPath, string.Format("DeleteScripts_{0}_{1}.sql", Parameters.StartingEndPointID, maximumEndPointId)));
             writer.Write(script.ToString());
             writer.Close();
