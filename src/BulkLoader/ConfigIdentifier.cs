@@ -888,7 +888,7 @@ namespace BulkLoader
         /// Same realignment as AlterSequence, but the target comes from the caller. The argument is
         /// returned unchanged, not re-read from the sequence.
         /// </summary>
-        public static long UpdateSequence(long maxEndpointId, string sequenceName, string connectionString, bool useCache, int cacheValue)
+        public static long UpdateSequence(long maxEndpointId, string sequenceName, string connectionString, bool useCache = false, int cacheValue = 0)
         {
             try
             {

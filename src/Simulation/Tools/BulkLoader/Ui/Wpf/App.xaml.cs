@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Model;
-using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Presenter;
 using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.View;
 
 namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf

@@ -62,12 +62,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 case EnumNormalization.TypeOfAdapterEnum.All:
                     result = Test(UserInputs.DbSettings);
                     // For All, the DLMS database is tested unless loading is HV. M2M is tested for
-                    // All or HV loading, and SBS otherwise.
+                    // N (cellular) or HV loading, and SBS otherwise.
                     if (UserInputs.TypeOfLoading != EnumNormalization.TypeOfLoadingEnum.HV)
                     {
                         result += Test(UserInputs.DlmsDbSettings);
                     }
-                    if (UserInputs.TypeOfLoading == EnumNormalization.TypeOfLoadingEnum.All || UserInputs.TypeOfLoading == EnumNormalization.TypeOfLoadingEnum.HV)
+                    if (UserInputs.TypeOfLoading == EnumNormalization.TypeOfLoadingEnum.N || UserInputs.TypeOfLoading == EnumNormalization.TypeOfLoadingEnum.HV)
                     {
                         result += Test(UserInputs.M2MDbSettings);
                     }
