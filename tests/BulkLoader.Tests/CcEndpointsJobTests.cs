@@ -113,6 +113,7 @@ namespace BulkLoader.Tests
             int first = parameters.StartingEndPointID, last = first + parameters.EndpointsCount - 1;
             int maxCollector = ConfigIdentifier.GetMaxCollectorId();
             long sequence = EndpointSequence();
+            var before = Db.RowCounts("bulkloader", "cc");
             Wizard.Perform(new EndpointNormalizationBulkLoaderActivity(parameters));
 
             string range = string.Format(" BETWEEN {0} AND {1}", first, last);
@@ -124,10 +125,7 @@ namespace BulkLoader.Tests
             Assert.Equal(sequence + parameters.EndpointsCount + fanDevices, EndpointSequence());
             Assert.True(Wizard.ProgressTracked(Path.Combine(storage, "Endpoints")));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "cc") > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM endpoints WHERE endpointid" + range));
-            Assert.Equal(0L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM meters WHERE meterid" + range));
-            Assert.Equal(maxCollector, ConfigIdentifier.GetMaxCollectorId());
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
 
         [Fact]

@@ -112,5 +112,19 @@ namespace BulkLoader.Tests
         {
             Scalar(database, role, sql);
         }
+
+        /// <summary>
+        /// The number of rows of each table of the role's schema.
+        /// </summary>
+        public static System.Collections.Generic.SortedDictionary<string, long> RowCounts(string database, string role)
+        {
+            var counts = new System.Collections.Generic.SortedDictionary<string, long>();
+            string tables = (string)Scalar(database, role, "SELECT string_agg(table_name, ',') FROM information_schema.tables WHERE table_schema = current_schema() AND table_type = 'BASE TABLE'");
+            foreach (string table in tables.Split(','))
+            {
+                counts[table] = (long)Scalar(database, role, "SELECT COUNT(*) FROM " + table);
+            }
+            return counts;
+        }
     }
 }

@@ -45,6 +45,7 @@ namespace BulkLoader.Tests
                 DLMSPackageId = Convert.ToInt32(configurations.Rows[0]["packageid"]),
                 ConnectionString = dlms.GetAppConfigConnectionString()
             };
+            var before = Db.RowCounts("bulkloader", "dlms");
             Wizard.Perform(new DLMSNormalizationActivity(parameters));
 
             Assert.Equal((long)meters, Db.Scalar("bulkloader", "dlms", "SELECT COUNT(*) FROM meter"));
@@ -52,8 +53,7 @@ namespace BulkLoader.Tests
             // The update task moved the meter sequence past the loaded meters.
             Assert.Equal(ConfigIdentifier.GetDLMSMaxMeterId() + 1L, Db.Scalar("bulkloader", "dlms", "SELECT last_number FROM user_sequences WHERE sequence_name = 'METER_SEQ'"));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "dlms") > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", "dlms", "SELECT COUNT(*) FROM meter"));
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "dlms", before);
         }
 
         [Fact]
@@ -78,6 +78,7 @@ namespace BulkLoader.Tests
                 KekID = ConfigIdentifier.GetBulkLoaderMaxKekId(),
                 KeyTypeIdForKeyDrvntKey = 3
             };
+            var before = Db.RowCounts("bulkloader", "keycache");
             Wizard.Perform(new KeyCacheNormalizationBulkLoaderActivity(parameters));
 
             string range = string.Format(" WHERE serialnumber BETWEEN {0} AND {1}", startingSerial, startingSerial + meters - 1);
@@ -88,8 +89,7 @@ namespace BulkLoader.Tests
             Assert.Equal(keys[startingSerial % keys.Count], Db.Scalar("bulkloader", "keycache", "SELECT key FROM keys WHERE serialnumber = " + startingSerial));
             Assert.Equal(startingSerial + meters - 1, ConfigIdentifier.GetBulkLoaderMaxKeySerialNumber());
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "keycache") > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", "keycache", "SELECT COUNT(*) FROM keys" + range));
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "keycache", before);
         }
     }
 }

@@ -44,6 +44,7 @@ namespace BulkLoader.Tests
                 CollectorApplicationModelGroupId = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["CollectorApplicationModelGroupNm"]),
                 ConnectionString = dbSettings.GetAppConfigConnectionString()
             };
+            var before = Db.RowCounts("bulkloader", "cc");
             Wizard.Perform(new FanDeviceNormalizationBulkLoaderActivity(parameters));
 
             string range = string.Format(" BETWEEN {0} AND {1}", maxCollectorId + 1, maxCollectorId + collectors);
@@ -52,9 +53,7 @@ namespace BulkLoader.Tests
             Assert.Equal((long)collectors, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM collectors WHERE cltrappedptid IS NOT NULL AND collectorid" + range));
             Assert.True(Wizard.ProgressTracked(Path.Combine(storage, "FanDevices")));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "cc") > 0);
-            Assert.Equal(maxCollectorId, ConfigIdentifier.GetMaxCollectorId());
-            Assert.Equal(maxEndPointId, ConfigIdentifier.GetMaxEndpointId());
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
     }
 }

@@ -41,6 +41,7 @@ namespace BulkLoader.Tests
                 StartingEndpointID = startingEndpoint,
                 FolderPath = storage
             };
+            var before = Db.RowCounts("bulkloader", "cc");
             Wizard.Perform(new IntervalDataGenerationBulkLoaderActivity(parameters));
 
             string range = string.Format(" WHERE endpointid BETWEEN {0} AND {1}", startingEndpoint, startingEndpoint + endpoints - 1);
@@ -55,8 +56,7 @@ namespace BulkLoader.Tests
                 " FROM (SELECT endpointid, intervalstartdate::date AS d, MAX(intervalvalue) AS m FROM intervaldata" + range +
                 " AND intervalchannelno = 1 GROUP BY endpointid, intervalstartdate::date) daily) used WHERE used BETWEEN 10 AND 50"));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "cc") > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata" + range));
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
     }
 }

@@ -65,6 +65,7 @@ namespace BulkLoader.Tests
                 GenerateIntervalData = false
             };
             int first = parameters.StartingEndPointID, last = first + repeaters - 1;
+            var before = Db.RowCounts("bulkloader", "cc");
             Wizard.Perform(new RepeatersNormalizationBulkLoaderActivity(parameters));
 
             string range = string.Format(" BETWEEN {0} AND {1}", first, last);
@@ -73,9 +74,7 @@ namespace BulkLoader.Tests
             Assert.Equal((long)state.RepeaterSerialNumberMax + 1, Db.Scalar("bulkloader", "cc", "SELECT MIN(serialnumber) FROM endpoints WHERE endpointid" + range));
             Assert.True(Wizard.ProgressTracked(Path.Combine(storage, "Repeaters")));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", "cc") > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM endpoints WHERE endpointid" + range));
-            Assert.Equal(0L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM meters WHERE meterid" + range));
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
     }
 }

@@ -19,11 +19,6 @@ namespace BulkLoader.Tests
     {
         private const int SbsCollectors = 2;
 
-        private static void AssertCleanedUp(string storage, string role, int first, int last)
-        {
-            Assert.True(Wizard.RunCleanupScripts(storage, "bulkloader", role) > 0);
-            Assert.Equal(0L, Db.Scalar("bulkloader", role, string.Format("SELECT COUNT(*) FROM endpoints WHERE endpointid BETWEEN {0} AND {1}", first, last)));
-        }
 
         [Fact]
         public void SbsMetersAndConcentratorsAreLoaded()
@@ -62,13 +57,13 @@ namespace BulkLoader.Tests
                 DvcPrtclMapId = map,
                 RepeatersFlag = false
             };
+            var before = Db.RowCounts("bulkloader", "sbs");
             Wizard.Perform(new SBSEndpointsBulkLoaderActivity(parameters));
 
             int last = parameters.StartingEndPointID + meters - 1;
             Assert.Equal((long)meters + SbsCollectors * 2, Db.Scalar("bulkloader", "sbs", string.Format("SELECT COUNT(*) FROM endpoints WHERE endpointid BETWEEN {0} AND {1}", maxEndpoint + 1, last)));
             Assert.Equal(maxCollector + SbsCollectors, ConfigIdentifier.GetMaxCollectorIdSBS());
-            AssertCleanedUp(storage, "sbs", maxEndpoint + 1, last);
-            Assert.Equal(maxCollector, ConfigIdentifier.GetMaxCollectorIdSBS());
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "sbs", before);
         }
 
         [Fact]
@@ -101,11 +96,12 @@ namespace BulkLoader.Tests
                 DvcPrtclMapId = state.SBSDvcPrtclMapId,
                 RepeatersFlag = true
             };
+            var before = Db.RowCounts("bulkloader", "sbs");
             Wizard.Perform(new SBSEndpointsBulkLoaderActivity(parameters));
 
             int first = state.MaxEndPointID + 1, last = first + repeaters - 1;
             Assert.Equal((long)repeaters, Db.Scalar("bulkloader", "sbs", string.Format("SELECT COUNT(*) FROM endpoints WHERE endpointid BETWEEN {0} AND {1}", first, last)));
-            AssertCleanedUp(storage, "sbs", first, last);
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "sbs", before);
         }
 
         [Fact]
@@ -139,13 +135,13 @@ namespace BulkLoader.Tests
                 ConnectionString = m2m.GetAppConfigConnectionString(),
                 InstallationDetails = new List<InstallationDetails>()
             };
+            var before = Db.RowCounts("bulkloader", "m2m");
             Wizard.Perform(new M2MEndpointsBulkLoaderActivity(parameters));
 
             int last = maxEndpoint + meters;
             Assert.Equal((long)meters, Db.Scalar("bulkloader", "m2m", string.Format("SELECT COUNT(*) FROM endpoints WHERE endpointid BETWEEN {0} AND {1}", maxEndpoint + 1, last)));
             Assert.Equal(maxCollector + 1, ConfigIdentifier.GetMaxCollectorIdM2M());
-            AssertCleanedUp(storage, "m2m", maxEndpoint + 1, last);
-            Assert.Equal(maxCollector, ConfigIdentifier.GetMaxCollectorIdM2M());
+            Wizard.AssertCleanupRestores(storage, "bulkloader", "m2m", before);
         }
     }
 }

@@ -47,6 +47,7 @@ namespace BulkLoader.Tests
                 M2MComIpAddress = "198.51.100.21",
                 RepeatersFlag = false
             };
+            var before = Db.RowCounts("spusim", "spusim");
             Wizard.Perform(new SpuSimNormalizationBulkLoaderActivity(parameters));
 
             string spus = string.Format("spuId BETWEEN {0} AND {1}", maxCollectorId + 1, maxCollectorId + sbsCollectors);
@@ -57,9 +58,7 @@ namespace BulkLoader.Tests
             Assert.True(Count("SPUSimulationEndPtAllocation", meters) >= sbsMeters);
             Assert.Equal((long)sbsMeters, Count("SPUSimulationEndPtProperties", meters));
 
-            Assert.True(Wizard.RunCleanupScripts(storage, "spusim", "spusim") > 0);
-            Assert.Equal(0L, Count("SPUSimulationParameters", spus));
-            Assert.Equal(0L, Count("SPUSimulationEndPtAllocation", meters));
+            Wizard.AssertCleanupRestores(storage, "spusim", "spusim", before);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.Simulation.Tools.BulkLoader.Uploader;
 
@@ -45,16 +46,18 @@ namespace BulkLoader.Tests
 
         /// <summary>
         /// Runs each statement of every DeleteScripts_*.sql under the storage folder as the
-        /// schema's role, and returns how many scripts there were.
+        /// schema's role, and checks that they leave every table as it was before the job.
         /// </summary>
-        public static int RunCleanupScripts(string storage, string database, string role)
+        public static void AssertCleanupRestores(string storage, string database, string role, System.Collections.Generic.SortedDictionary<string, long> before)
         {
             string[] scripts = Directory.GetFiles(storage, "DeleteScripts_*.sql", SearchOption.AllDirectories);
+            Xunit.Assert.NotEmpty(scripts);
             foreach (string script in scripts)
             {
                 RunCleanupScript(script, database, role);
             }
-            return scripts.Length;
+            var after = Db.RowCounts(database, role);
+            Xunit.Assert.Empty(after.Where(table => table.Value != before[table.Key]).Select(table => table.Key + ": " + before[table.Key] + " -> " + table.Value));
         }
 
         private static void RunCleanupScript(string path, string database, string role)

@@ -98,6 +98,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             sb.AppendLine();
             sb.AppendFormat("delete from edptscrty where endpointid between {0} and {1};", fromEndpointId, toEndpointId);
             sb.AppendLine();
+            // The key generation and route BID rows are keyed by the meters' serial numbers.
+            sb.AppendFormat("delete from edptkeygen where serialnumber between {0} and {1};", Parameters.StartingSerialNumber, Parameters.StartingSerialNumber + (Parameters.EndpointsCount - 1));
+            sb.AppendLine();
+            sb.AppendFormat("delete from routebids where serialnumber between {0} and {1};", Parameters.StartingSerialNumber, Parameters.StartingSerialNumber + (Parameters.EndpointsCount - 1));
+            sb.AppendLine();
             sb.AppendFormat("delete from endpoints where endpointid between {0} and {1};", fromEndpointId, toEndpointId);
             sb.AppendLine();
             // Meter IDs are assumed to use the same numbers as endpoint IDs.

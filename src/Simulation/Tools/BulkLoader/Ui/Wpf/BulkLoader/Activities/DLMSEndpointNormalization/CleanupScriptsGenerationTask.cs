@@ -55,12 +55,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
             // nothing.
             int endPointIdEnd = Parameters.StartingEndPointID + Parameters.EndpointsCount - 1;
 
-            // Both tables are deleted over the same numeric range because meter and meterconfig
-            // IDs are assigned from the same starting ID.
+            // Both tables are deleted over the meters' range: meter IDs are the endpoint IDs, and
+            // each meter configuration names its meter.
             _deleteScript.AppendFormat("delete from meter where meterid between {0} and {1};",
                                             endPointIdStart, endPointIdEnd);
             _deleteScript.AppendLine();
-            _deleteScript.AppendFormat("delete from meterconfig where meterconfigid between {0} and {1};",
+            _deleteScript.AppendFormat("delete from meterconfig where meterid between {0} and {1};",
                                        endPointIdStart, endPointIdEnd);
             _deleteScript.AppendLine();
             _deleteScript.AppendFormat("commit;");

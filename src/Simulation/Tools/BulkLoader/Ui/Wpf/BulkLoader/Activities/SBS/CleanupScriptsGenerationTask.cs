@@ -89,6 +89,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
             sql.AppendFormat("delete from Collectors where collectorid between {0} and {1};", Parameters.MinimumCollectorID, Parameters.MaximumCollectorID);
             sql.AppendLine();
 
+            // The collectors' IP address allocations are keyed by the collector ID.
+            sql.AppendFormat("delete from Collectoripaddressalloc where collectoripaddressallocid between {0} and {1};", Parameters.MinimumCollectorID, Parameters.MaximumCollectorID);
+            sql.AppendLine();
+
             //Generate the Commit SQL
             sql.AppendFormat("commit;");
 

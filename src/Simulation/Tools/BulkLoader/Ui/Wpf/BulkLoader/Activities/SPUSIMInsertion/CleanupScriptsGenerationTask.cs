@@ -71,10 +71,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         {
             var script = new StringBuilder();
 
-            // The ranges start at the starting ids, as the file creation task writes them. For
-            // example, StartingEndPointID 1000 with 50 M2M and 30 SBS endpoints gives the range
-            // 1000 to 1079; HV endpoints follow the M2M ones.
-            var minimumEndPointId = Parameters.StartingEndPointID;
+            // The ranges are the ones the file creation task writes. For example,
+            // StartingEndPointID 1000 with 2 SBS collectors, 50 M2M and 30 SBS endpoints gives the
+            // range 996 to 1079: the SBS collectors' endpoint rows come just before the starting
+            // id, and HV endpoints follow the M2M ones.
+            var minimumEndPointId = Parameters.StartingEndPointID - 2 * Parameters.SBSCollectorsCount;
 
             var maximumEndPointId = Parameters.StartingEndPointID + Parameters.M2MEndpointsCount + Parameters.SBSEndpointsCount + Parameters.HVEndpointsCount - 1;
 
@@ -143,8 +144,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
 
             #endregion Enable Constraint
 
-            // The file name carries the endpoint range; for the example above it is
-            // DeleteScripts_1000_1079.sql. An existing file with that name is overwritten.
+            // The file name carries the starting id and the last endpoint id; for the example
+            // above it is DeleteScripts_1000_1079.sql. An existing file with that name is overwritten.
             TextWriter writer = new StreamWriter(Path.Combine(Parameters.FolderPath, string.Format("DeleteScripts_{0}_{1}.sql", Parameters.StartingEndPointID, maximumEndPointId)));
             writer.Write(script.ToString());
             writer.Close();
