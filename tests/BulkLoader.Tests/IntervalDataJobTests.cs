@@ -58,5 +58,29 @@ namespace BulkLoader.Tests
 
             Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
+
+        [Fact]
+        public void EndpointsInstalledWithinTheDaysGetDataFromTheirInstallDateOn()
+        {
+            var cc = Wizard.Oracle("cc");
+            string storage = TestFolder.Create();
+            int startingEndpoint = 710001;
+            DateTime activity = DateTime.Now.AddDays(-1);
+            var parameters = new IntervalDataGenerationBulkLoaderActivityParameters
+            {
+                ActivityDateTime = activity, DateFormat = Wizard.DateFormat, DateTimeFormat = Wizard.DateTimeFormat,
+                DatabaseHost = cc.HostName, DatabaseName = cc.UserName, DatabasePassword = cc.Password, DatabaseServiceName = cc.ServiceName,
+                DataEndDate = activity, EndpointsCount = 2, IntervalLength = 30, LoaderConnectionString = cc.GetConnectionString(),
+                MaxDailyConsumption = 50, MinDailyConsumption = 10, NoOfDaysForLPData = 3, NoOfLoadConsumptionProfile = 10,
+                StartingEndpointID = startingEndpoint, FolderPath = storage,
+                // The first endpoint was installed the day before the activity, the other earlier.
+                InstallationDetails = new List<InstallationDetails> { new InstallationDetails { EndpointsCount = 1, InstallDate = activity.AddDays(-1) } }
+            };
+            Wizard.Perform(new IntervalDataGenerationBulkLoaderActivity(parameters));
+
+            Assert.Equal(2L * 48 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + startingEndpoint));
+            Assert.Equal(3L * 48 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + (startingEndpoint + 1)));
+            Db.Execute("bulkloader", "cc", "DELETE FROM intervaldata WHERE endpointid IN (710001, 710002); DELETE FROM intervaldatalatestvalues WHERE endpointid IN (710001, 710002)");
+        }
     }
 }

@@ -60,5 +60,65 @@ namespace BulkLoader.Tests
 
             Wizard.AssertCleanupRestores(storage, "spusim", "spusim", before);
         }
+
+        [Fact]
+        public void CellularMetersAreSpreadOverTheirM2MCollectors()
+        {
+            string storage = TestFolder.Create();
+            const int m2mMeters = 3, minSerialNumber = 920000;
+            int maxCollectorId = ConfigIdentifier.GetMaxCollectorId();
+            // Loading N: one M2M collector for up to 8000 meters, no SBS collectors.
+            var parameters = new SpuSimNormalizationBulkLoaderActivityParameters
+            {
+                HWModelID = 65599,
+                M2MCollectorsCount = 1,
+                ConfigurationGroupID = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["ConfigGroupNmM2M"]),
+                MeterModelID = 127,
+                StartingCollectorID = maxCollectorId + 1,
+                StartingEndPointID = minSerialNumber,
+                ActivityDateTime = DateTime.Now.AddDays(-1),
+                DateTimeFormat = ConfigurationManager.AppSettings["DateTimeFormat"],
+                DateFormat = ConfigurationManager.AppSettings["DateFormat"],
+                FolderPath = storage,
+                SBSEndpointsCount = 0,
+                M2MEndpointsCount = m2mMeters,
+                HVEndpointsCount = 0,
+                DatabaseName = "cc",
+                SBSPort = Convert.ToInt32(ConfigurationManager.AppSettings["NetSimPort"]),
+                SBSComIpAddress = "198.51.100.20",
+                M2MPort = Convert.ToInt32(ConfigurationManager.AppSettings["M2MPort"]),
+                M2MComIpAddress = "198.51.100.21",
+                RepeatersFlag = false
+            };
+            var before = Db.RowCounts("spusim", "spusim");
+            Wizard.Perform(new SpuSimNormalizationBulkLoaderActivity(parameters));
+
+            string meters = string.Format("endPointId BETWEEN {0} AND {1}", minSerialNumber, minSerialNumber + m2mMeters - 1);
+            Assert.Equal((long)m2mMeters, Count("SPUSimulationEndPtAllocation", meters + " AND spuSimulatorId = " + (maxCollectorId + 1)));
+            Assert.Equal("198.51.100.21", Db.Scalar("spusim", "spusim", "SELECT comIPAddress FROM SPUSimulationParameters WHERE spuId = " + (maxCollectorId + 1)));
+            Wizard.AssertCleanupRestores(storage, "spusim", "spusim", before);
+        }
+
+        [Fact]
+        public void RowsAreWrittenEachTimeTheFlushThresholdIsReached()
+        {
+            var statistics = new PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUSIMInsertion.BulkCopyClasses.SPUSimulationRdgLogStatistics("SPUSimDatabaseKey", 2);
+            Db.Execute("spusim", "spusim", "DELETE FROM SPUSimulationRdgLogStatistics WHERE spuSimulatorId = 99");
+            for (int i = 1; i <= 3; i++)
+            {
+                var row = statistics.NewBulkCopyTableRow();
+                row["readingLogStatisticId"] = 9900 + i;
+                row["requestedReadingDate"] = row["startTime"] = row["endTime"] = new DateTime(2026, 1, 1);
+                row["totalWriteTime"] = row["endPointCount"] = 0;
+                row["spuSimulatorId"] = 99;
+                row["interval"] = false;
+                statistics.AddBulkCopyRow(row);
+            }
+            Assert.Equal(2L, Count("SPUSimulationRdgLogStatistics", "spuSimulatorId = 99"));
+
+            statistics.Flush();
+            Assert.Equal(3L, Count("SPUSimulationRdgLogStatistics", "spuSimulatorId = 99"));
+            Db.Execute("spusim", "spusim", "DELETE FROM SPUSimulationRdgLogStatistics WHERE spuSimulatorId = 99");
+        }
     }
 }
