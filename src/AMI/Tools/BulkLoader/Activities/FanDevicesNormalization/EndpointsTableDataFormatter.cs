@@ -14,7 +14,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
         public EndpointsTableDataFormatter(FanDevicesNormalizationActivityTableFormatterParameters parameters) :
             base(parameters)
         {
-            // Fixes the status change time; {0} to {3} stay open for the IDs and serial numbers.
+            // Fixes the status change time; {0} to {4} stay open for the IDs, serial numbers and
+            // the collector.
             format = string.Format(format, "{0}", "{1}", "{2}", "{3}", "{4}",
                 parameters.ActivityDateTime.ToString(parameters.DateTimeFormat));
         }
