@@ -17,29 +17,17 @@ namespace BulkLoader.Tests
             return (long)Db.Scalar("spusim", "spusim", "SELECT COUNT(*) FROM " + table + " WHERE " + condition);
         }
 
-        [Fact]
-        public void SbsMetersAndConcentratorsGetSimulatorRecords()
+        /// <summary>
+        /// What BulkLoaderWizardViewModel.SpuSimInsert sets for every loading type.
+        /// </summary>
+        private static SpuSimNormalizationBulkLoaderActivityParameters Simulator(string storage)
         {
-            string storage = TestFolder.Create();
-            const int sbsCollectors = 2, sbsMeters = 5, minSerialNumber = 910000;
-            int maxCollectorId = ConfigIdentifier.GetMaxCollectorId();
-            // Loading RF: the concentrators and the SBS meters behind them.
-            var parameters = new SpuSimNormalizationBulkLoaderActivityParameters
+            return new SpuSimNormalizationBulkLoaderActivityParameters
             {
-                ConfigurationGroupID = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["ConfigGroupNmSBS"]),
-                HWModelID = 65601,
-                SBSCollectorsCount = sbsCollectors,
-                MeterModelID = 127,
-                M2MCollectorsCount = 0,
-                StartingCollectorID = maxCollectorId + 1,
-                StartingEndPointID = minSerialNumber + (sbsCollectors * 2),
                 ActivityDateTime = DateTime.Now.AddDays(-1),
                 DateTimeFormat = ConfigurationManager.AppSettings["DateTimeFormat"],
                 DateFormat = ConfigurationManager.AppSettings["DateFormat"],
                 FolderPath = storage,
-                SBSEndpointsCount = sbsMeters,
-                M2MEndpointsCount = 0,
-                HVEndpointsCount = 0,
                 DatabaseName = "cc",
                 SBSPort = Convert.ToInt32(ConfigurationManager.AppSettings["NetSimPort"]),
                 SBSComIpAddress = "198.51.100.20",
@@ -47,6 +35,26 @@ namespace BulkLoader.Tests
                 M2MComIpAddress = "198.51.100.21",
                 RepeatersFlag = false
             };
+        }
+
+        [Fact]
+        public void SbsMetersAndConcentratorsGetSimulatorRecords()
+        {
+            string storage = TestFolder.Create();
+            const int sbsCollectors = 2, sbsMeters = 5, minSerialNumber = 910000;
+            int maxCollectorId = ConfigIdentifier.GetMaxCollectorId();
+            // Loading RF: the concentrators and the SBS meters behind them.
+            var parameters = Simulator(storage);
+            parameters.ConfigurationGroupID = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["ConfigGroupNmSBS"]);
+            parameters.HWModelID = 65601;
+            parameters.SBSCollectorsCount = sbsCollectors;
+            parameters.MeterModelID = 127;
+            parameters.M2MCollectorsCount = 0;
+            parameters.StartingCollectorID = maxCollectorId + 1;
+            parameters.StartingEndPointID = minSerialNumber + (sbsCollectors * 2);
+            parameters.SBSEndpointsCount = sbsMeters;
+            parameters.M2MEndpointsCount = 0;
+            parameters.HVEndpointsCount = 0;
             var before = Db.RowCounts("spusim", "spusim");
             Wizard.Perform(new SpuSimNormalizationBulkLoaderActivity(parameters));
 
@@ -68,28 +76,16 @@ namespace BulkLoader.Tests
             const int m2mMeters = 3, minSerialNumber = 920000;
             int maxCollectorId = ConfigIdentifier.GetMaxCollectorId();
             // Loading N: one M2M collector for up to 8000 meters, no SBS collectors.
-            var parameters = new SpuSimNormalizationBulkLoaderActivityParameters
-            {
-                HWModelID = 65599,
-                M2MCollectorsCount = 1,
-                ConfigurationGroupID = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["ConfigGroupNmM2M"]),
-                MeterModelID = 127,
-                StartingCollectorID = maxCollectorId + 1,
-                StartingEndPointID = minSerialNumber,
-                ActivityDateTime = DateTime.Now.AddDays(-1),
-                DateTimeFormat = ConfigurationManager.AppSettings["DateTimeFormat"],
-                DateFormat = ConfigurationManager.AppSettings["DateFormat"],
-                FolderPath = storage,
-                SBSEndpointsCount = 0,
-                M2MEndpointsCount = m2mMeters,
-                HVEndpointsCount = 0,
-                DatabaseName = "cc",
-                SBSPort = Convert.ToInt32(ConfigurationManager.AppSettings["NetSimPort"]),
-                SBSComIpAddress = "198.51.100.20",
-                M2MPort = Convert.ToInt32(ConfigurationManager.AppSettings["M2MPort"]),
-                M2MComIpAddress = "198.51.100.21",
-                RepeatersFlag = false
-            };
+            var parameters = Simulator(storage);
+            parameters.HWModelID = 65599;
+            parameters.M2MCollectorsCount = 1;
+            parameters.ConfigurationGroupID = ConfigIdentifier.GetConfigurationGroupId(ConfigurationManager.AppSettings["ConfigGroupNmM2M"]);
+            parameters.MeterModelID = 127;
+            parameters.StartingCollectorID = maxCollectorId + 1;
+            parameters.StartingEndPointID = minSerialNumber;
+            parameters.SBSEndpointsCount = 0;
+            parameters.M2MEndpointsCount = m2mMeters;
+            parameters.HVEndpointsCount = 0;
             var before = Db.RowCounts("spusim", "spusim");
             Wizard.Perform(new SpuSimNormalizationBulkLoaderActivity(parameters));
 
