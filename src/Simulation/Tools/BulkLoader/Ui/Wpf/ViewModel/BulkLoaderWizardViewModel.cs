@@ -1459,9 +1459,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 case EnumNormalization.TypeOfLoadingEnum.RF:
                     spuSimNormalizationBulkLoaderActivityParameters.ConfigurationGroupID = CurrentDbState.ConfigGroupIdSBS;
                     spuSimNormalizationBulkLoaderActivityParameters.HWModelID = 65601;
-                    // This uses the entered SBSCollectors, not the computed numberOfSBSCollectors.
-                    // When the collector count is derived from meters per concentrator, this is 0.
-                    spuSimNormalizationBulkLoaderActivityParameters.SBSCollectorsCount = userInputs.SBSCollectors; 
+                    // The concentrator count that Start works out from either field, as the
+                    // concentrator and endpoint ranges use it.
+                    spuSimNormalizationBulkLoaderActivityParameters.SBSCollectorsCount = numberOfSBSCollectors; 
                     spuSimNormalizationBulkLoaderActivityParameters.MeterModelID = 127;
                     break;
                 case EnumNormalization.TypeOfLoadingEnum.NetworkDevice:
