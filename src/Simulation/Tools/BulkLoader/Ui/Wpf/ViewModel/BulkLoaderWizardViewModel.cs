@@ -1953,7 +1953,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 if (CurrentPageIndex < Pages.Count - 1)
                     CurrentPage = Pages[CurrentPageIndex + 1];
                 else
+                {
                     OnRequestClose();
+                    return;
+                }
             }
 
             //Setting connection string
