@@ -5,7 +5,8 @@
 # Database "spusim" plays the SPU simulator's SQL Server database. Each run resets both.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
-as_postgres() { if [ "$(id -un)" = postgres ]; then "$@"; else su postgres -c "$(printf '%q ' "$@")"; fi; }
+# psql runs as postgres, from a folder that user can enter, and reads each SQL file on standard input.
+as_postgres() { if [ "$(id -un)" = postgres ]; then "$@"; else (cd / && su postgres -c "$(printf '%q ' "$@")"); fi; }
 psql_q() { PGOPTIONS=--client-min-messages=warning as_postgres psql -v ON_ERROR_STOP=1 -q "$@"; }
 
 for role in cc dlms m2m sbs keycache spusim; do
@@ -25,7 +26,7 @@ for role in cc dlms m2m sbs keycache; do
   esac
   [ -f "$here/$role.sql" ] && files+=("$here/$role.sql")
   for f in "${files[@]}"; do
-    PGOPTIONS=--client-min-messages=warning as_postgres psql -v ON_ERROR_STOP=1 -q -d bulkloader -c "SET ROLE $role" -f "$f"
+    PGOPTIONS=--client-min-messages=warning as_postgres psql -v ON_ERROR_STOP=1 -q -d bulkloader -c "SET ROLE $role" -f - < "$f"
   done
   # Each sequence starts as an Oracle NOCACHE sequence that has handed out nothing yet:
   # LAST_NUMBER 1, and a changed INCREMENT BY applies to the very next value.
@@ -38,4 +39,4 @@ for role in cc dlms m2m sbs keycache; do
 done
 
 psql_q -d spusim -c "DROP SCHEMA IF EXISTS spusim, sys CASCADE; CREATE SCHEMA spusim AUTHORIZATION spusim; CREATE SCHEMA sys AUTHORIZATION spusim;"
-as_postgres psql -v ON_ERROR_STOP=1 -q -d spusim -c "SET ROLE spusim" -f "$here/spusim.sql"
+as_postgres psql -v ON_ERROR_STOP=1 -q -d spusim -c "SET ROLE spusim" -f - < "$here/spusim.sql"
