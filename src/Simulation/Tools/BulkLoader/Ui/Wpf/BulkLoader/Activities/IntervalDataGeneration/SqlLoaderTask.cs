@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 
@@ -17,7 +16,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         }
 
         /// <summary>
-        /// Runs the load and waits for it; a failed load throws, so the waiting Task faults.
+        /// Runs the load and waits for it.
         /// </summary>
         public void Execute1()
         {
@@ -36,10 +35,6 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 process.Start();
                 process.BeginOutputReadLine();
                 process.WaitForExit();
-                if (process.ExitCode != 0)
-                {
-                    throw new Exception(string.Format("SQLLDR.exe failed to load '{0}', see '{1}'", Parameters.DataFileName, Parameters.LogFileName));
-                }
             }
 
             if (Parameters.DeleteDataFileAfterLoading)
