@@ -26,11 +26,11 @@ for role in cc dlms m2m sbs keycache; do
   esac
   [ -f "$here/$role.sql" ] && files+=("$here/$role.sql")
   for f in "${files[@]}"; do
-    PGOPTIONS=--client-min-messages=warning as_postgres psql -v ON_ERROR_STOP=1 -q -d bulkloader -c "SET ROLE $role" -f - < "$f"
+    psql_q -d bulkloader -c "SET ROLE $role" -f - < "$f"
   done
   # Each sequence starts as an Oracle NOCACHE sequence that has handed out nothing yet:
   # LAST_NUMBER 1, and a changed INCREMENT BY applies to the very next value.
-  PGOPTIONS=--client-min-messages=warning as_postgres psql -v ON_ERROR_STOP=1 -q -d bulkloader -c "SET ROLE $role" -c "
+  psql_q -d bulkloader -c "SET ROLE $role" -c "
     DO \$\$ DECLARE s record; BEGIN
       FOR s IN SELECT sequencename FROM pg_sequences WHERE schemaname = current_schema() LOOP
         EXECUTE format('ALTER SEQUENCE %I MINVALUE 0 RESTART WITH 0', s.sequencename);
@@ -39,4 +39,4 @@ for role in cc dlms m2m sbs keycache; do
 done
 
 psql_q -d spusim -c "DROP SCHEMA IF EXISTS spusim, sys CASCADE; CREATE SCHEMA spusim AUTHORIZATION spusim; CREATE SCHEMA sys AUTHORIZATION spusim;"
-as_postgres psql -v ON_ERROR_STOP=1 -q -d spusim -c "SET ROLE spusim" -f - < "$here/spusim.sql"
+psql_q -d spusim -c "SET ROLE spusim" -f - < "$here/spusim.sql"
