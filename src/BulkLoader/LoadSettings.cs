@@ -18,9 +18,7 @@ namespace BulkLoader
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            // Convert.ToInt16 throws OverflowException once the max ID passes 32767, even though
-            // the result is widened to int.
-            int lcsBasicSettingMaxId = Convert.ToInt16(SpuSimQueries.GetBulkLoaderLcsBasicSettingMaxIdScalar(_db));
+            int lcsBasicSettingMaxId = Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsBasicSettingMaxIdScalar(_db));
 
             return lcsBasicSettingMaxId;
 
@@ -45,7 +43,7 @@ namespace BulkLoader
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            int lcsTempSettingInsertedValue = Convert.ToInt16(SpuSimQueries.GetBulkLoaderLcsTempSettingMaxIdScalar(_db));
+            int lcsTempSettingInsertedValue = Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsTempSettingMaxIdScalar(_db));
 
             return lcsTempSettingInsertedValue;
 
@@ -67,7 +65,7 @@ namespace BulkLoader
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            int enrgyztnStrtTimeStngInsertedValue = Convert.ToInt16(SpuSimQueries.GetBulkLoaderEnrgyztnStrtTimeStngMaxIdScalar(_db));
+            int enrgyztnStrtTimeStngInsertedValue = Convert.ToInt32(SpuSimQueries.GetBulkLoaderEnrgyztnStrtTimeStngMaxIdScalar(_db));
 
             return enrgyztnStrtTimeStngInsertedValue;
 

@@ -16,7 +16,7 @@ namespace Bulkloader
         static int Lines = 0;
         static int totallc = 0;
         static DataSet dt = new DataSet();
-        static string CONNSTRING = "data source=dbserver.example;initial catalog=Coldabgleich;persist security info=False;workstation id=;packet size=4096;user id=sa;password=<password>";
+        static string CONNSTRING = "";
 
         static object[] arg = Environment.GetCommandLineArgs();
         [STAThread]
@@ -32,7 +32,7 @@ namespace Bulkloader
             Console.WriteLine("Tabelle: " + tablename);
             Console.WriteLine("Inputfi: " + inputfile);
             FileSystem.FileOpen(1, ApplicationPath() + @"\connstring.txt", OpenMode.Input, OpenAccess.Read, OpenShare.Default, -1);
-            // The first value read from connstring.txt replaces the built-in connection text.
+            // The connection text is the first value read from connstring.txt.
             FileSystem.Input(1, ref CONNSTRING);
             FileSystem.FileClose(new int[] { 1 });
             Load_data();
@@ -46,7 +46,7 @@ namespace Bulkloader
         {
             int counter = 0;
             string line;
-            StreamReader file = new StreamReader(inputfile, Encoding.Default);
+            using StreamReader file = new StreamReader(inputfile, Encoding.Default);
             StreamWriter fo = new StreamWriter((inputfile + ".tmp"), false, Encoding.Unicode);
 
             while (!file.EndOfStream)

@@ -35,6 +35,17 @@ namespace BulkLoader.Tests
             Assert.True(first > 0);
             Assert.Equal(first, LoadSettings.InsertLcsBasicSetting());
             Assert.Equal(1L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM lcsbasicsetting"));
+
+            // IDs past the 16-bit range.
+            Db.Execute("bulkloader", "cc", "INSERT INTO lcsbasicsetting VALUES (40000)");
+            try
+            {
+                Assert.Equal(40000, LoadSettings.InsertLcsBasicSetting());
+            }
+            finally
+            {
+                Db.Execute("bulkloader", "cc", "DELETE FROM lcsbasicsetting WHERE lcsbasicsettingid = 40000");
+            }
         }
 
         [Fact]
