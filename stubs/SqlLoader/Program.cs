@@ -1,10 +1,11 @@
 // Stand-in for Oracle's SQL*Loader (SQLLDR.exe), loading into PostgreSQL through Npgsql.
 // Command line: userid='user/"password"@(DESCRIPTION=...(HOST=h)(PORT=n)...(SERVICE_NAME=s))' or
 // userid=user/password@host[:port]/service, then control=, data=, log= and BAD= (spaces around "="
-// allowed). The control file's "APPEND INTO TABLE schema.table" names the target; its column list
-// takes plain delimited fields (FIELDS TERMINATED BY), POSITION(a:b) fields, DATE 'mask' and
-// CONSTANT v. Records the table refuses go to the bad file; the log file gets the counts. Exit
-// code 0 when every record loaded, 2 when some were rejected, 1 when the load could not run.
+// and double quotes around a value allowed). The control file's "APPEND INTO TABLE schema.table"
+// names the target; its column list takes plain delimited fields (FIELDS TERMINATED BY),
+// POSITION(a:b) fields, DATE 'mask' and CONSTANT v. Records the table refuses go to the bad file;
+// the log file gets the counts. Exit code 0 when every record loaded, 2 when some were rejected, 1
+// when the load could not run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,7 +30,9 @@ namespace SqlLoader
     {
         private static int Main(string[] args)
         {
-            Dictionary<string, string> options = ParseCommandLine(string.Join(" ", args));
+            // An argument with a space was a quoted path (or key=path) on the command line: its path
+            // is quoted again to stay one value.
+            Dictionary<string, string> options = ParseCommandLine(string.Join(" ", args.Select(a => Regex.Replace(a, @"^(\w+\s*=\s*)?(.*\s.*)$", "$1\"$2\""))));
             string log = options.ContainsKey("log") ? options["log"] : Path.ChangeExtension(options["data"], ".log");
             string bad = options.ContainsKey("bad") ? options["bad"] : Path.ChangeExtension(options["data"], ".bad");
             var report = new StringBuilder();
@@ -103,11 +106,11 @@ namespace SqlLoader
         private static Dictionary<string, string> ParseCommandLine(string commandLine)
         {
             var options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            foreach (Match match in Regex.Matches(commandLine, @"(\w+)\s*=\s*('[^']*'|\S+)"))
+            foreach (Match match in Regex.Matches(commandLine, @"(\w+)\s*=\s*('[^']*'|""[^""]*""|\S+)"))
             {
                 if (!options.ContainsKey(match.Groups[1].Value))
                 {
-                    options[match.Groups[1].Value] = match.Groups[2].Value.Trim('\'');
+                    options[match.Groups[1].Value] = match.Groups[2].Value.Trim('\'', '"');
                 }
             }
             return options;

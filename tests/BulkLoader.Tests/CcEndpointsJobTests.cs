@@ -132,7 +132,13 @@ namespace BulkLoader.Tests
         public void RfMetersAreLoaded()
         {
             string storage = TestFolder.Create();
-            AssertLoadedAndCleanedUp(Rf(Summary.Read(TypeOfLoadingEnum.RF), storage, 5), storage, 0, 2 * SbsCollectors);
+            DatabaseCurrentState state = Summary.Read(TypeOfLoadingEnum.RF);
+            AssertLoadedAndCleanedUp(Rf(state, storage, 5), storage, 0, 2 * SbsCollectors);
+
+            // A load that SQL*Loader cannot log in for aborts the activity.
+            var refused = Rf(state, TestFolder.Create(), 1);
+            refused.LoaderConnectionString = Wizard.Refused("cc").GetConnectionString();
+            Assert.ThrowsAny<Exception>(() => new EndpointNormalizationBulkLoaderActivity(refused).Perform());
         }
 
         [Fact]

@@ -54,6 +54,11 @@ namespace BulkLoader.Tests
             Assert.True(Wizard.ProgressTracked(Path.Combine(storage, "FanDevices")));
 
             Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
+
+            // A load that SQL*Loader cannot log in for aborts the activity.
+            parameters.FolderPath = TestFolder.Create();
+            parameters.LoaderConnectionString = Wizard.Refused("cc").GetConnectionString();
+            Assert.ThrowsAny<Exception>(() => new FanDeviceNormalizationBulkLoaderActivity(parameters).Perform());
         }
     }
 }

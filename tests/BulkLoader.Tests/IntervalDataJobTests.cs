@@ -15,7 +15,8 @@ namespace BulkLoader.Tests
         {
             var cc = Wizard.Oracle("cc");
             string storage = TestFolder.Create();
-            const int endpoints = 3, days = 2;
+            // 700001 and 700042 share a daily load but not a profile.
+            const int endpoints = 42, days = 2;
             int startingEndpoint = 700001;
 
             // As the N and RF branches of BulkLoaderWizardViewModel.Start build it, from the
@@ -55,6 +56,8 @@ namespace BulkLoader.Tests
                 "SELECT COUNT(*) FROM (SELECT m - COALESCE(LAG(m) OVER (PARTITION BY endpointid ORDER BY d), 0) AS used" +
                 " FROM (SELECT endpointid, intervalstartdate::date AS d, MAX(intervalvalue) AS m FROM intervaldata" + range +
                 " AND intervalchannelno = 1 GROUP BY endpointid, intervalstartdate::date) daily) used WHERE used BETWEEN 10 AND 50"));
+            Assert.Equal(2L, Db.Scalar("bulkloader", "cc", "SELECT COUNT(DISTINCT intervalvalue) FROM intervaldata WHERE endpointid IN (700001, 700042) AND intervalchannelno = 1" +
+                " AND intervalstartdate = (SELECT MIN(intervalstartdate) FROM intervaldata WHERE endpointid = 700001)"));
 
             Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
         }
@@ -70,7 +73,7 @@ namespace BulkLoader.Tests
             {
                 ActivityDateTime = activity, DateFormat = Wizard.DateFormat, DateTimeFormat = Wizard.DateTimeFormat,
                 DatabaseHost = cc.HostName, DatabaseName = cc.UserName, DatabasePassword = cc.Password, DatabaseServiceName = cc.ServiceName,
-                DataEndDate = activity, EndpointsCount = 2, IntervalLength = 30, LoaderConnectionString = cc.GetConnectionString(),
+                DataEndDate = activity, EndpointsCount = 2, IntervalLength = 60, LoaderConnectionString = cc.GetConnectionString(),
                 MaxDailyConsumption = 50, MinDailyConsumption = 10, NoOfDaysForLPData = 3, NoOfLoadConsumptionProfile = 10,
                 StartingEndpointID = startingEndpoint, FolderPath = storage,
                 // The first endpoint was installed the day before the activity, the other earlier.
@@ -78,9 +81,16 @@ namespace BulkLoader.Tests
             };
             Wizard.Perform(new IntervalDataGenerationBulkLoaderActivity(parameters));
 
-            Assert.Equal(2L * 48 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + startingEndpoint));
-            Assert.Equal(3L * 48 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + (startingEndpoint + 1)));
+            // 24 hourly intervals a day, each with its record number and two kWh channels.
+            Assert.Equal(2L * 24 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + startingEndpoint));
+            Assert.Equal(3L * 24 * 3, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM intervaldata WHERE endpointid = " + (startingEndpoint + 1)));
             Db.Execute("bulkloader", "cc", "DELETE FROM intervaldata WHERE endpointid IN (710001, 710002); DELETE FROM intervaldatalatestvalues WHERE endpointid IN (710001, 710002)");
+
+            // Latest values that SQL*Loader cannot log in for abort the activity.
+            parameters.FolderPath = TestFolder.Create();
+            parameters.LoaderConnectionString = Wizard.Refused("cc").GetConnectionString();
+            Assert.ThrowsAny<Exception>(() => new IntervalDataGenerationBulkLoaderActivity(parameters).Perform());
+            Db.Execute("bulkloader", "cc", "DELETE FROM intervaldata WHERE endpointid IN (710001, 710002)");
         }
     }
 }

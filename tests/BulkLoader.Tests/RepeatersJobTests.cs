@@ -47,7 +47,8 @@ namespace BulkLoader.Tests
                 StartingEndPointID = state.MaxEndPointID + 0 + 1,
                 IPAddress = "fdfd",
                 MinimumCollectorID = 800000,
-                MaximumCollectorID = 800000 + repeaters - 1,
+                // Fewer collectors than repeaters: the collector IDs wrap within the range.
+                MaximumCollectorID = 800000 + 1,
                 StartingSerialNumber = state.RepeaterSerialNumberMax + 1,
                 MeterProgramID = state.MeterProgramID,
                 MeterProgramFactorID = state.MeterProgramFactorID,
@@ -72,9 +73,15 @@ namespace BulkLoader.Tests
             Assert.Equal((long)repeaters, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM endpoints WHERE endpointid" + range));
             Assert.Equal((long)repeaters, Db.Scalar("bulkloader", "cc", "SELECT COUNT(*) FROM meters WHERE meterid" + range));
             Assert.Equal((long)state.RepeaterSerialNumberMax + 1, Db.Scalar("bulkloader", "cc", "SELECT MIN(serialnumber) FROM endpoints WHERE endpointid" + range));
+            Assert.Equal(800001L, Db.Scalar("bulkloader", "cc", "SELECT MAX(spuid) FROM endpoints WHERE endpointid" + range));
             Assert.True(Wizard.ProgressTracked(Path.Combine(storage, "Repeaters")));
 
             Wizard.AssertCleanupRestores(storage, "bulkloader", "cc", before);
+
+            // A load that SQL*Loader cannot log in for aborts the activity.
+            parameters.FolderPath = TestFolder.Create();
+            parameters.LoaderConnectionString = Wizard.Refused("cc").GetConnectionString();
+            Assert.ThrowsAny<Exception>(() => new RepeatersNormalizationBulkLoaderActivity(parameters).Perform());
         }
     }
 }

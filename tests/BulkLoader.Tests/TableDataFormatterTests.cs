@@ -40,6 +40,8 @@ namespace BulkLoader.Tests
             var formatter = new EndpointsTableDataFormatter(Parameters(folder, 100, 25));
             string created = null;
             formatter.SqlLoaderFileCreation += e => created = Path.Combine(e.FilePath, e.FileGenerated);
+            // Left by an earlier run that was aborted.
+            File.WriteAllText(Path.Combine(folder, "Endpoints", "Endpoints_100_124.dat"), "1,1,\r\n");
 
             formatter.GenerateLoaderFiles();
 
@@ -97,7 +99,8 @@ namespace BulkLoader.Tests
     {
         public static string Create()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "bulkloader-tests", Guid.NewGuid().ToString("N"));
+            // With a space, as the loaders must pass their paths to SQL*Loader in quotes.
+            string folder = Path.Combine(Path.GetTempPath(), "bulkloader tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

@@ -18,6 +18,16 @@ namespace BulkLoader.Tests
             return new DbSettings { UserName = user, Password = user, HostName = "127.0.0.1", Port = 5432, ServiceName = "bulkloader" };
         }
 
+        /// <summary>
+        /// Settings whose password the server refuses.
+        /// </summary>
+        public static DbSettings Refused(string user)
+        {
+            DbSettings settings = Oracle(user);
+            settings.Password = "wrong";
+            return settings;
+        }
+
         public static string DateTimeFormat = "MM/dd/yyyy HH:mm";
 
         public static string DateFormat = "MM/dd/yyyy";

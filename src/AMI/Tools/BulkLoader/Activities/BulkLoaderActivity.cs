@@ -91,8 +91,9 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
                 performTimer.Start();
                 try
                 {
-                    // The handler is attached on every call to Perform, so calling Perform twice
-                    // on the same activity reports each progress message twice.
+                    // Detached first, so calling Perform twice on the same activity reports each
+                    // progress message once.
+                    task.TaskProgress -= ReportTaskProgress;
                     task.TaskProgress += ReportTaskProgress;
                     task.Execute();
                 }
@@ -103,7 +104,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
                     TextWriter tw = new StreamWriter(Parameters.FolderPath + @"\ProgressTracker.txt", true);
 
                     //write a line of text to the file
-                    tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, e.Message.ToString(), e.StackTrace.ToString()));
+                    tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", task.Name, e.Message.ToString(), e.StackTrace.ToString()));
                     tw.WriteLine();
                     tw.Close();
 

@@ -39,7 +39,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
             List<string> parametersList = new List<string>();
             // The connection string comes first, and each file adds control, data, log and bad
             // paths taken from its folder and table name.
-            string parameters = this.Parameters.LoaderConnectionString + " control = {0} data = {1} log = {2} BAD = {3}";
+            string parameters = this.Parameters.LoaderConnectionString + " control = \"{0}\" data = \"{1}\" log = \"{2}\" BAD = \"{3}\"";
             foreach (var file in this.Activity.FilesToBeLoaded)
             {
                 parametersList.Add(string.Format(parameters, Path.Combine(file.FilePath, file.TargetTable + ".ctl"),
@@ -67,12 +67,18 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
                     proc.StartInfo.CreateNoWindow = true;                    
                     proc.Start();
                     // Standard output is redirected and read asynchronously so the child process
-                    // cannot block on a full pipe. The loader's exit code is not checked, so
-                    // progress is reported after every run.
+                    // cannot block on a full pipe.
                     proc.BeginOutputReadLine();
 
                     proc.WaitForExit();                    
+                    // Exit code 2 only warns of rejected rows, which the .log and .bad files
+                    // record; any other non-zero code is a failed load.
+                    int exitCode = proc.ExitCode;
                     proc.Close();
+                    if (exitCode != 0 && exitCode != 2)
+                    {
+                        throw new Exception(String.Format("{0} exited with code {1}", sqlLoaderFileName, exitCode));
+                    }
 
                     if (null != TaskProgress)
                     {

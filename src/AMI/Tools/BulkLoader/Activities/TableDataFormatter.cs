@@ -30,6 +30,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
 
         protected int BufferSize { get; set; }
 
+        private readonly System.Collections.Generic.HashSet<string> filesWritten = new System.Collections.Generic.HashSet<string>();
+
         protected string TargetDirectory { get; set; }
 
         protected virtual long ExpectedExecutionTime { get; set; }
@@ -221,9 +223,9 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
 
         protected virtual bool WriteToFile(StringBuilder content, string fileName)
         {
-            // The file is opened in append mode, so a .dat file left from an earlier run with the
-            // same name and range gets the new records added after its old ones.
-            TextWriter writer = new StreamWriter(Path.Combine(TargetDirectory, fileName), true);
+            // The first write of a file replaces a .dat file left from an earlier run with the same
+            // name and range; the later batches are appended to it.
+            TextWriter writer = new StreamWriter(Path.Combine(TargetDirectory, fileName), !filesWritten.Add(fileName));
             writer.Write(content.ToString());
             writer.Close();
             return true;

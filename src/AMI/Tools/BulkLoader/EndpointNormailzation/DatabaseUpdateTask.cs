@@ -95,9 +95,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.EndpointNormailzation
 			}
 			catch (Exception)
 			{
+				throw;
 			}
-			// Any exception from the sequence updates is swallowed here, so this method reports
-			// success even when a sequence was not advanced.
 			return true;
 		}
 	}

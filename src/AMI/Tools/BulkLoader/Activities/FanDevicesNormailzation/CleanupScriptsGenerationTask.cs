@@ -37,7 +37,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
         }
 
         /// <summary>
-        /// Always returns true, whether or not the script was written.
+        /// Returns true once the script is written; a failure aborts the activity.
         /// </summary>
         public bool Execute()
         {
@@ -45,9 +45,10 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
             {
                 GenerateCleanupScripts();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 string strResult = "Error in generating the Clean up scripts; Loading Activity Aborted !!";
+                throw new Exception(strResult, ex);
             }
 
             return true;

@@ -37,7 +37,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
         {
             List<string> Arguments = new List<string>();
 
-            string argument = Parameters.LoaderConnectionString + " control = {0} data = {1} log = {2}";
+            string argument = Parameters.LoaderConnectionString + " control = \"{0}\" data = \"{1}\" log = \"{2}\"";
             // Activity.FilesToBeLoaded is set by the file creation task, so that task must run
             // before this one or this loop has nothing to enumerate.
             foreach (SqlLoaderFileCreationEventArgs file in Activity.FilesToBeLoaded)
@@ -76,7 +76,14 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                     // Each load finishes before the next starts, which keeps the tables loaded in
                     // generation order.
                     delProgress.WaitForExit();
+                    // Exit code 2 only warns of rejected rows, which the log file records; any
+                    // other non-zero code is a failed load.
+                    int exitCode = delProgress.ExitCode;
                     delProgress.Close();
+                    if (exitCode != 0 && exitCode != 2)
+                    {
+                        throw new Exception(string.Format("{0} exited with code {1}", sqlLoaderExe, exitCode));
+                    }
 
                     if (TaskProgress != null)
                     {
@@ -93,8 +100,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
             }
             catch (Exception ex)
             {
-                // Only failures to start or wait on the loader process land here. A load that runs
-                // but rejects rows does not raise an exception and is still reported as loaded.
+                // Failures to start the loader and failed loads land here. A load that runs but
+                // rejects rows does not raise an exception and is still reported as loaded.
                 throw new Exception(string.Format("Error in loading the data into table '{0}' from file '{1}'; Loading Activity Aborted !!", dummyEvntObj.TargetTable, dummyEvntObj.FileGenerated), ex);
             }
             try

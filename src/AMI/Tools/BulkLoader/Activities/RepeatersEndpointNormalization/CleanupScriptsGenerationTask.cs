@@ -45,6 +45,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             }
             catch (Exception)
             {
+                throw;
             }
 
             return true;            

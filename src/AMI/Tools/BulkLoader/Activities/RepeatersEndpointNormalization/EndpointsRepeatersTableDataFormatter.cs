@@ -89,9 +89,9 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         protected override string GetEndpointRecord(int endpointID, int serialNumber)
         {
             // Each call takes the next collector ID starting at MinimumCollectorID, so the first
-            // row gets Minimum, the second Minimum + 1, and so on. Nothing here wraps the count
-            // back at TotalCollectors.
-            int collectorID = CollectorsCount + ActivitySpecificParameters.MinimumCollectorID;
+            // row gets Minimum, the second Minimum + 1, and so on, wrapping back to Minimum after
+            // TotalCollectors rows.
+            int collectorID = CollectorsCount % TotalCollectors + ActivitySpecificParameters.MinimumCollectorID;
             
             CollectorsCount++;
 

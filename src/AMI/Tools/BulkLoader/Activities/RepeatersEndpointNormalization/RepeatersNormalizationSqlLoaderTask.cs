@@ -85,7 +85,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             // LoaderConnectionString comes first, followed by the control, data and log files. The
             // control and log files are named after the target table and sit in the same folder as
             // the data file.
-            string loaderCommandFormat = this.Parameters.LoaderConnectionString + " control = {0} data = {1} log = {2}";
+            string loaderCommandFormat = this.Parameters.LoaderConnectionString + " control = \"{0}\" data = \"{1}\" log = \"{2}\"";
             foreach (SqlLoaderFileCreationEventArgs fileArgs in this.Activity.FilesToBeLoaded)
             {
                 listOfLdrCommands.Add(string.Format(loaderCommandFormat, Path.Combine(fileArgs.FilePath, fileArgs.TargetTable + ".ctl"), Path.Combine(fileArgs.FilePath, fileArgs.FileGenerated), Path.Combine(fileArgs.FilePath, fileArgs.TargetTable + ".log")));
@@ -115,12 +115,17 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                     process.Start();
 
                     // Standard output is read asynchronously so the child process does not block
-                    // on a full pipe. No handler is attached, so the output is thrown away. The
-                    // SQLLDR exit code is never checked, and a load that fails still counts as
-                    // done.
+                    // on a full pipe. No handler is attached, so the output is thrown away.
                     process.BeginOutputReadLine();
                     process.WaitForExit();
+                    // Exit code 2 only warns of rejected rows, which the log file records; any
+                    // other non-zero code is a failed load.
+                    int exitCode = process.ExitCode;
                     process.Close();
+                    if (exitCode != 0 && exitCode != 2)
+                    {
+                        throw new Exception(string.Format("{0} exited with code {1}", loaderCommand, exitCode));
+                    }
 
                     if (this.taskProgressEvent != null)
                     {

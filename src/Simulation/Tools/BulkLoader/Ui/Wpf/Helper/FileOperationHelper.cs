@@ -50,9 +50,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Helper
                 // The dialog is shown through the dispatcher because this method can be called off
                 // the UI thread. The lambda writes the chosen path into the captured local.
                 DispatchService.Invoke(() => filename = SaveFile(type));
-                SerializationHelper.Serialize(objectToSave, filename);
+                // A cancelled dialog saves nothing; a failed write reaches the caller, as in Save.
+                if (filename != null)
+                    SerializationHelper.Serialize(objectToSave, filename);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.View
 
         private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
-            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            using FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
             // If the dialog is cancelled or closed, the path text is left unchanged.
             DialogResult result = folderBrowserDialog.ShowDialog();
 

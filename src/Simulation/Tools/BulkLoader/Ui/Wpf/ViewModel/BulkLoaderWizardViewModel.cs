@@ -257,10 +257,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
             }
             else if (UserInputs.SBSMetersCount > 0 && UserInputs.SBSMetersPerSBSCollector > 0)
             {
-                // The division truncates and one is always added, so exact multiples also get an
-                // extra concentrator. For example, 100 meters at 10 per concentrator gives 11, and
-                // 95 meters at 10 per concentrator gives 10.
-                sbsCollectorsCount = (UserInputs.SBSMetersCount/UserInputs.SBSMetersPerSBSCollector) + 1;
+                // The division rounds up. For example, 100 meters at 10 per concentrator gives 10,
+                // and 95 meters at 10 per concentrator gives 10.
+                sbsCollectorsCount = (UserInputs.SBSMetersCount + UserInputs.SBSMetersPerSBSCollector - 1) / UserInputs.SBSMetersPerSBSCollector;
             }
 
             //Retriving start ID #
@@ -497,7 +496,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                     // SBSMetersPerSBSCollector at zero when SBSCollectors is positive, but then
                     // this line is never reached. It is reached only when SBSCollectors is below
                     // 1, which implies SBSMetersPerSBSCollector is above 0.
-                    numberOfSBSCollectors = (UserInputs.SBSMetersCount/UserInputs.SBSMetersPerSBSCollector) + 1;
+                    numberOfSBSCollectors = (UserInputs.SBSMetersCount + UserInputs.SBSMetersPerSBSCollector - 1) / UserInputs.SBSMetersPerSBSCollector;
                 }
 
                 if (Adapter == EnumNormalization.TypeOfAdapterEnum.All || Adapter == EnumNormalization.TypeOfAdapterEnum.CC)
@@ -960,9 +959,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                         }
                         m2mNormalizationParameters.MaximumCollectorID -= 1;
 
-                        // This appends the cellular rows again to the same list already assigned
-                        // to the HV normalization parameters, so both activities share a list that
-                        // holds each row twice.
+                        // A list of its own, as the first one stays with the HV normalization.
+                        installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
                         foreach (var dynamicInput in _userInputs.DynamicInputs)
                         {
                             var userInput = dynamicInput;
@@ -1281,9 +1279,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 m2MEndpointNormalizationParameters.MaximumCollectorID = m2MEndpointNormalizationParameters.MinimumCollectorID + UserInputs.M2MMetersCount / numberOfEndpointsPerM2MCollector;
             }
 
-            // This assignment overwrites the StartingEndPointID chosen in the branch above, so the
-            // value always comes from MaxM2MEndPointID whatever the adapter type.
-            m2MEndpointNormalizationParameters.StartingEndPointID = CurrentDbState.MaxM2MEndPointID + 1 + (numberOfSBSCollectors * 2);
+            // The same start as chosen in the branch above: the M2M database maximum for the M2M
+            // adapter, else the main database maximum that the CC meters of this run start after.
+            m2MEndpointNormalizationParameters.StartingEndPointID = (userInputs.TypeOfAdapter == EnumNormalization.TypeOfAdapterEnum.M2M ? CurrentDbState.MaxM2MEndPointID : CurrentDbState.MaxEndPointID) + 1 + (numberOfSBSCollectors * 2);
             if (UserInputs.M2MMetersCount % numberOfEndpointsPerM2MCollector != 0)
             {
                 m2MEndpointNormalizationParameters.MaximumCollectorID += 1;
@@ -1852,8 +1850,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
         private void LoadUserSettings()
         {
             // This is a fixed relative path, so it resolves against the current directory. On
-            // null, the pages keep their previous inputs.
-            UserInputs = SerializationHelper.Deserialize<UserInputs>("Resources\\UserSettings.blsettings");
+            // null, the wizard and its pages keep their previous inputs.
+            UserInputs = SerializationHelper.Deserialize<UserInputs>("Resources\\UserSettings.blsettings") ?? UserInputs;
             if (UserInputs != null)
                 foreach (var page in _pages)
                 {
@@ -1886,7 +1884,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 filename = FileOperationHelper.OpenFile("User Settings files (*.blsettings)|*.blsettings");
 
             });
-            UserInputs = SerializationHelper.Deserialize<UserInputs>(filename);
+            // A cancelled dialog or an unreadable file keeps the previous inputs.
+            UserInputs = SerializationHelper.Deserialize<UserInputs>(filename) ?? UserInputs;
             if (UserInputs != null)
                 foreach (var page in _pages)
                 {

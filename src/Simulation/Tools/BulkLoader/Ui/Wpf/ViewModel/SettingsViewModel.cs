@@ -107,7 +107,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                 MessageBox.Show("Connections Successful", "Connections Successful", MessageBoxButton.OK, MessageBoxImage.Information);
             }
             else
+            {
+                this._isValid = false;
                 MessageBox.Show(result, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private string TestSql(SqlDbSettings sqlDbSettings)

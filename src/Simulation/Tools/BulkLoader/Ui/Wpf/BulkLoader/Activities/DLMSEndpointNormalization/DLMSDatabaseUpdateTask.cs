@@ -36,8 +36,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
             }
             catch (Exception)
             {
+                throw;
             }
-            // Any failure in the sequence update is ignored, and the task always reports success.
             return true;
         }
     }

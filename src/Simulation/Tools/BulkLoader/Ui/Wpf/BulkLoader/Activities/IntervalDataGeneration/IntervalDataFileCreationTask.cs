@@ -154,10 +154,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 Int32 index;
                 // Each finished task frees one slot for one parked task, keeping at most 15 loads
                 // running. Removing by the WaitAny index keeps the list in step with the array
-                // passed to WaitAny.
+                // passed to WaitAny; a finished task that failed is rethrown first.
                 while (parkedTaskes.Count > 0)
                 {
                     index = Task.WaitAny(tasks.ToArray());
+                    tasks[index].Wait();
                     tasks.RemoveAt(index);
 
 
@@ -261,10 +262,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             {
                 foreach (InstallationDetails installationDetail in taskParams.ActivityParameters.InstallationDetails)
                 {
-                    // Whole days from install to activity time, rounded by Convert.ToInt32; groups
-                    // installed on the activity day (0 days) get no chunks and their endpoints
-                    // fall through to the fresh files below.
-                    int numberOfDays = Convert.ToInt32(taskParams.ActivityParameters.ActivityDateTime.Subtract(installationDetail.InstallDate).TotalDays);
+                    // Calendar days from install to activity date; groups installed on the activity
+                    // day (0 days) get no chunks and their endpoints fall through to the fresh
+                    // files below.
+                    int numberOfDays = Convert.ToInt32(taskParams.ActivityParameters.ActivityDateTime.Date.Subtract(installationDetail.InstallDate.Date).TotalDays);
 
                     if (numberOfDays != 0)
                     {

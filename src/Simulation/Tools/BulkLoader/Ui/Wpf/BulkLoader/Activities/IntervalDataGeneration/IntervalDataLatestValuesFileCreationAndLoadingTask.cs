@@ -104,9 +104,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
                 foreach (PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails installationAndEndpointDetails in Parameters.InstallationDetails)
                 {
-                    // Convert.ToInt32 rounds the fractional day count to nearest, with ties going
-                    // to even, rather than truncating.
-                    var noOfDays = System.Convert.ToInt32(Parameters.ActivityDateTime.Subtract(installationAndEndpointDetails.InstallDate).TotalDays);
+                    // Calendar days from install to activity date, as the interval data counts them.
+                    var noOfDays = System.Convert.ToInt32(Parameters.ActivityDateTime.Date.Subtract(installationAndEndpointDetails.InstallDate.Date).TotalDays);
 
                     System.DateTime startDate = Parameters.ActivityDateTime.Date.AddDays(-1 * noOfDays + 1);
 
@@ -223,7 +222,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             List<string> cmdArgs = new List<string>();
             // The connection string comes first, then the control, data and log paths. The .ctl
             // and .log files are named after the target table in the folder of the generated file.
-            string fmtcmdArgs = Parameters.LoaderConnectionString + " control = {0} data = {1} log = {2}";
+            string fmtcmdArgs = Parameters.LoaderConnectionString + " control = \"{0}\" data = \"{1}\" log = \"{2}\"";
 
             //Create the arg list
             foreach (SqlLoaderFileCreationEventArgs taskCompleted in Activity.FilesToBeLoaded)
@@ -262,10 +261,16 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                     // buffer could block SQL*Loader and WaitForExit would never return.
                     process.BeginOutputReadLine();
                     process.WaitForExit();
+                    // Exit code 2 only warns of rejected rows, which the log file records; any
+                    // other non-zero code is a failed load.
+                    int exitCode = process.ExitCode;
                     process.Close();
+                    if (exitCode != 0 && exitCode != 2)
+                    {
+                        throw new System.Exception(string.Format("{0} exited with code {1}", processSqlLoader, exitCode));
+                    }
 
-                    // Progress is reported once the process exits; its exit code is not checked
-                    // here.
+                    // Progress is reported once the process exits.
                     if (TaskProgress != null)
                         TaskProgress(new TaskProgessEventArgs
                         {

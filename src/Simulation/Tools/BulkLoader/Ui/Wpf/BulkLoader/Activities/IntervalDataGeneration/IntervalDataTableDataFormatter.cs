@@ -19,10 +19,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// </summary>
         private static readonly Random random = new Random();
         /// <summary>
-        /// Shared across all instances; holds each finished day text with "{0}" still unfilled, so
+        /// One per formatter, as its profiles and dates are its own; holds each finished day text with "{0}" still unfilled, so
         /// one cached text can serve many endpoints.
         /// </summary>
-        private static Hashtable EndpointsDataCache = new Hashtable();
+        private Hashtable EndpointsDataCache = new Hashtable();
         #region Properties
 
         
@@ -193,9 +193,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// <returns></returns>
         private StringBuilder Generate(int endpointId, DateTime endpointInstallationDate, DateTime dataStartDate, int intervalLength, int[] profilesAndDailyConsumptionChoice)
         {
-            // intervalLength must divide into 1440. For example, 30 gives 48 intervals a day,
-            // which matches the 48-slot profiles from CreateDailyProfiles; any other length leaves
-            // the record numbers and profile slots out of step.
+            // intervalLength must divide into 1440. For example, 30 gives 48 intervals a day, as
+            // many as the profiles from CreateDailyProfiles have slots.
             int intervalsInDay = (1440 / intervalLength);
             int dailyConsumptionVariants = TaskSpecificParameters.MaxDailyConsumption - TaskSpecificParameters.MinDailyConsumption + 1;
             int consumptionVariants = ConsumptionVariants.Length;
@@ -213,10 +212,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
             StringBuilder textData = new StringBuilder();
 
-            // Each endpoint's text is formatted from this key, so endpoints that share the
-            // variant, installation date and digit width get the same readings and differ only in
-            // their endpoint id.
-            string hKey = initConsumption.ToString() + "_" + endpointInstallationDate.ToString()+TaskSpecificParameters.MaxEndpointIDDigits;
+            // Each endpoint's text is formatted from this key, so endpoints of this formatter that
+            // share the profile variant, installation date and digit width get the same readings
+            // and differ only in their endpoint id.
+            string hKey = (endpointId % consumptionVariants).ToString() + "_" + endpointInstallationDate.ToString()+TaskSpecificParameters.MaxEndpointIDDigits;
 
             // Double-checked lock: it skips the lock once an entry exists and re-tests the entry
             // inside the lock, so it is filled only once.
@@ -240,11 +239,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                     }
                 }
             }
-            else
-            {
-                // Copied, so the later format cannot change the cached text.
-                textData = new StringBuilder(EndpointsDataCache[hKey].ToString());
-            }
+            // Read by every caller, also one that found the entry filled inside the lock. Copied,
+            // so the later format cannot change the cached text.
+            textData = new StringBuilder(EndpointsDataCache[hKey].ToString());
             //Adjust EndpointId again for every Endpoint
             textData = new StringBuilder(string.Format(textData.ToString(), endpointId));
 
@@ -294,9 +291,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// <returns></returns>
         private List<double[]> CreateDailyProfiles(int profilesCount)
         {
-            // Fixed at 48 slots, that is 30-minute intervals. Other interval lengths are not
-            // reflected here.
-            int noOfIntervals = 48;
+            // One slot per interval of the day, e.g. 48 for 30-minute intervals.
+            int noOfIntervals = 1440 / TaskSpecificParameters.IntervalLength;
             List<double[]> profiles = new List<double[]>(profilesCount);
 
             for (int i = 1; i <= profilesCount; i++)

@@ -20,7 +20,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// </summary>
         public void Execute1()
         {
-            string arguments = string.Format("userid={0}/\"{1}\"@{2}/{3} control={4} data={5} log={6}",
+            string arguments = string.Format("userid={0}/\"{1}\"@{2}/{3} control=\"{4}\" data=\"{5}\" log=\"{6}\"",
                 Parameters.DatabaseSchemaName, Parameters.Password, Parameters.HostName, Parameters.ServiceName,
                 Parameters.ControlFileName, Parameters.DataFileName, Parameters.LogFileName);
 
@@ -35,6 +35,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 process.Start();
                 process.BeginOutputReadLine();
                 process.WaitForExit();
+                // Exit code 2 only warns of rejected rows, which the log file records; any other
+                // non-zero code is a failed load.
+                if (process.ExitCode != 0 && process.ExitCode != 2)
+                {
+                    throw new System.Exception(string.Format("SQLLDR.exe exited with code {0} loading '{1}'", process.ExitCode, Parameters.DataFileName));
+                }
             }
 
             if (Parameters.DeleteDataFileAfterLoading)

@@ -67,9 +67,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
                 GenerateCleanupScripts();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 string message = "Error in generating the Clean up scripts; Loading Activity Aborted !!";
+                throw new Exception(message, ex);
             }
             return true;
         }

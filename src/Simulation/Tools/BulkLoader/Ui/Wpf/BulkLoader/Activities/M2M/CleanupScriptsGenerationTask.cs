@@ -28,8 +28,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         }
 
         /// <summary>
-        /// Any exception is swallowed and the task still reports success, so a delete script that
-        /// fails to write does not stop the activity.
+        /// A delete script that fails to write aborts the activity.
         /// </summary>
         public bool Execute()
         {
@@ -40,6 +39,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             }
             catch (Exception)
             {
+                throw;
             }
 
 
@@ -74,7 +74,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
 
             // The file name uses the same inclusive range as the delete statements, so the file
             // for ids 1000 to 1499 is DeleteScripts_1000_1499.sql.
-            TextWriter tw = new StreamWriter(Path.Combine(Parameters.FolderPath, string.Format("DeleteScripts_{0}_{1}.sql", Parameters.StartingEndPointID, Parameters.StartingEndPointID + Parameters.EndpointsCount - 1)));
+            using TextWriter tw = new StreamWriter(Path.Combine(Parameters.FolderPath, string.Format("DeleteScripts_{0}_{1}.sql", Parameters.StartingEndPointID, Parameters.StartingEndPointID + Parameters.EndpointsCount - 1)));
             tw.Write(scripters.ToString());
             tw.Close();
         }

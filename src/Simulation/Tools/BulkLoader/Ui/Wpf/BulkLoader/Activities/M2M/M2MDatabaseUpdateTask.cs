@@ -40,8 +40,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
 
         /// <summary>
         /// Moves both sequences on by the number of rows loaded directly, so later inserts through
-        /// the sequences do not collide with bulk-loaded ids. Failures are swallowed and the task
-        /// still returns true.
+        /// the sequences do not collide with bulk-loaded ids. A failure aborts the activity.
         /// </summary>
         public bool Execute()
         {
@@ -53,6 +52,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             }
             catch (Exception)
             {
+                throw;
             }
             return true;
         }

@@ -101,12 +101,18 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             catch (Exception error)
             {
                 // The error is appended to ProgressTracker.txt in the output folder before
-                // rethrowing; if that folder cannot be written, the StreamWriter exception
-                // replaces the original error.
-                TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, error.Message.ToString(), error.StackTrace.ToString()));
-                writer.WriteLine();
-                writer.Close();
+                // rethrowing; if that folder cannot be written, the original error is still the
+                // one thrown.
+                try
+                {
+                    using TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
+                    writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, error.Message.ToString(), error.StackTrace.ToString()));
+                    writer.WriteLine();
+                    writer.Close();
+                }
+                catch (Exception)
+                {
+                }
                 // The wrapped exception keeps the original as its inner exception, so callers see
                 // one abort message with the cause attached.
                 throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), error);
@@ -175,8 +181,6 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             }
             else
             {
-                // Unlike the branch above, SPUSimAddress is not passed here, so the IP address
-                // column stays empty.
                 M2MEndpointsActivityTableFormatterParameters parameters = new M2MEndpointsActivityTableFormatterParameters()
                 {
                     ActivityDateTime = DefaultActivityDateTime,
@@ -188,6 +192,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                     FolderPath = Parameters.FolderPath,
                     MinimumCollectorID = Parameters.MinimumCollectorID,
                     MaximunCollectorID = Parameters.MaximumCollectorID,
+                    SPUSimAddress = Parameters.SPUSimAddress,
                     DvcPrtclMapId =Parameters.DvcPrtclMapId,  
                     StartingSerialNumber = Parameters.StartingSerialNumber
                 };

@@ -65,9 +65,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
             catch (Exception genEx)
             {
                 string msg = "Error in generating the Clean up scripts; Loading Activity Aborted !!";
+                throw new Exception(msg, genEx);
             }
 
-            // Always reports success, even when script generation threw.
             return true;
         }
 

@@ -89,8 +89,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
             catch (System.Exception exEx)
             {
                 string sqlAlterSequenceMsg = "Error in Updating Sequences";
+                throw new System.Exception(sqlAlterSequenceMsg, exEx);
             }
-            // Returns true even when altering the sequences fails.
             return true;
         }
 

@@ -171,6 +171,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
                 // Initializing Generator Parameters
                 var dataParameters = new SBSEndpointsActivityTableFormatterParameters()
                 {
+                    ActivityDateTime = DefaultActivityDateTime,
                     DatabaseName = this.Parameters.DatabaseName,
                     DateFormat = this.Parameters.DateFormat,
                     DateTimeFormat = this.Parameters.DateTimeFormat,

@@ -51,8 +51,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         #region Methods
 
         /// <summary>
-        /// Any exception is swallowed and true is always returned, so a failed script write does
-        /// not stop the later tasks.
+        /// A failed script write aborts the activity before the later tasks.
         /// </summary>
         public bool Execute()
         {
@@ -62,6 +61,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             }
             catch (Exception)
             {
+                throw;
             }
 
             return true;

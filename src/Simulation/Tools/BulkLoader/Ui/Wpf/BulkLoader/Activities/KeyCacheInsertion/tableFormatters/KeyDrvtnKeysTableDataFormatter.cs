@@ -11,7 +11,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
     public class KeyDrvtnKeysTableDataFormatter : TableDataFormatter
     {
         //KEYID, SERIALNUMBER, KEYTYPEID, KEKID, KEY, KEYCREATEDTM , LASTUPDATEDATE , LASTUPDATEUSER, KEYSTOREFLG
-        string format = "{0},{1},3,{3},{2},{4},{4},SYSTEM,1";
+        string format = "{0},{1},{5},{3},{2},{4},{4},SYSTEM,1";
 
 
         KeyDrvtnKeysTableFormatterParameters ActivitySpecificParameters { get; set; }
@@ -27,9 +27,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
             ActivitySpecificParameters = parameters as KeyDrvtnKeysTableFormatterParameters;
             staticKeys = global::BulkLoader.ConfigIdentifier.GetBulkLoaderKeyDrvnKeys();
             // Passing "{0}" to "{2}" through as arguments keeps them as placeholders, while the
-            // KEK id and the formatted activity time are baked in. A failed cast leaves
+            // KEK id, the formatted activity time and the key type are baked in. A failed cast leaves
             // ActivitySpecificParameters null, and this line then throws.
-            format = string.Format(format, "{0}", "{1}", "{2}", ActivitySpecificParameters.KekID, parameters.ActivityDateTime.ToString(parameters.DateTimeFormat));
+            format = string.Format(format, "{0}", "{1}", "{2}", ActivitySpecificParameters.KekID, parameters.ActivityDateTime.ToString(parameters.DateTimeFormat), ActivitySpecificParameters.KeyTypeIdForKeyDrvntKey);
         }
 
         protected override string TableDataFormat
@@ -64,7 +64,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
             // a negative remainder and misses the dictionary, and an empty dictionary divides by
             // zero.
             string allKeysForDerivedKeys = staticKeys[serialNumber % staticKeys.Count];
-            //KeyType = 3 for DerivedKeys
+            //KeyType from KeyTypeIdForKeyDrvntKey (3 for DerivedKeys)
             string keyRecord = string.Format(TableDataFormat, serialNumberInBase64, serialNumber, allKeysForDerivedKeys);
 
             return keyRecord;

@@ -16,7 +16,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// The format will populate the {0} place holders for different column names in the datafile
         ///Format:  EVENTLOGID,LOGTIME,ENDPOINTID,COLLECTORID,EVENTTYPEID,EVENTTEXT,EVENTDATE
         /// </value>
-        private string format = "{0},{7},,,5,New Collector named {5} will be registered into the system.,{3}\r\n{1},{7},,,4,New endpoint with serial number {4} and IP address {6} will be registered into the system.,{3}\r\n{2},{7},,,1,Endpoint with serial number {4} will be assigned to collector named {5}.,{3}";
+        private string format = "{0},{3},{7},,5,New Collector named {5} will be registered into the system.,{3}\r\n{1},{3},{7},,4,New endpoint with serial number {4} and IP address {6} will be registered into the system.,{3}\r\n{2},{3},{7},,1,Endpoint with serial number {4} will be assigned to collector named {5}.,{3}";
 
         /// <summary>
         /// Gets the number of endpoint per file chunk.

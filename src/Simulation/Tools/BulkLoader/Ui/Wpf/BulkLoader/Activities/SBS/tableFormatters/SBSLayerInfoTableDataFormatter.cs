@@ -20,7 +20,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         /// endpoint serial and the best-neighbour serial. LAYERNUMBER is left empty and
         /// ENDPOINTTYPEID is always 5.
         /// </summary>
-        private string format = "{1},001C640585858500,{0},,0000000000FA0111,{1},{2},{2},5";
+        private string format = "{0},001C640585858500,{1},,0000000000FA0111,{1},{2},{2},5";
 
         public SBSLayerInfoTableDataFormatter(TableFormatterParameters parameters) : base(parameters)
         {
