@@ -61,7 +61,7 @@ namespace BulkLoader.Tests
             Assert.Equal(542L, Db.Scalar("bulkloader", "cc", "SELECT nextval('test_seq')"));
 
             // Aligned to the table's highest ID.
-            int highest = ConfigIdentifier.GetMaxMeterProgramId() + 700;
+            int highest = ConfigIdentifier.InsMeterProgram() + 700;
             Db.Execute("bulkloader", "cc", "INSERT INTO meterprogram VALUES (" + highest + ", 'test')");
             ConfigIdentifier.AlterSequence("TEST_SEQ", "meterprogramid", "meterprogram", Cc, false, 0);
             Assert.Equal(highest + 1L, Db.Scalar("bulkloader", "cc", "SELECT nextval('test_seq')"));
