@@ -1,7 +1,7 @@
 using System.Data;
 using System.IO;
 
-namespace MyNameSpace
+namespace Bulkloader
 {
     /// <summary>
     /// Reads a delimited text file into a DataSet: one row per line and one text column per field.

@@ -27,7 +27,7 @@ namespace BulkLoader
         /// location lookups. The DLMS, M2M, SBS and KeyCache keys below each point at their own
         /// database.
         /// </summary>
-        private  static string dbkey1  = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
+        private  static string dbkeyCC   = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
         private  static string dbkeyDLMS   = ConfigurationManager.AppSettings["DbKeyDLMS"].ToString();
         private  static string dbkeyM2M   = ConfigurationManager.AppSettings["DbKeyM2M"].ToString();
         private  static string dbkeySBS   = ConfigurationManager.AppSettings["DbKeySBS"].ToString();
@@ -35,7 +35,7 @@ namespace BulkLoader
         /// <summary>
         /// Key used by the SPU simulator lookups and by the SPU id range check.
         /// </summary>
-        private  static string dbkey2   = ConfigurationManager.AppSettings["DbKeySPU"].ToString();
+        private  static string dbkeySPU   = ConfigurationManager.AppSettings["DbKeySPU"].ToString();
         #endregion
 
         #region File_LPS
@@ -50,7 +50,7 @@ namespace BulkLoader
             // The CRC is the number of seconds since a fixed instant, as a string with its
             // fractional part, so two calls a moment apart still give different values.
             string programCrc = DateTime.Now.Subtract(new DateTime(2014, 10, 29)).TotalSeconds.ToString();
-            SpuSimQueries.InsBulkLoaderMeterProgram(dbkey1, programCrc);
+            SpuSimQueries.InsBulkLoaderMeterProgram(dbkeyCC, programCrc);
             return GetMaxMeterProgramId();
         }
 
@@ -60,7 +60,7 @@ namespace BulkLoader
         /// </summary>
         public static int GetMaxMeterProgramId()
         {
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterProgramIdMaxScalar(dbkey1));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterProgramIdMaxScalar(dbkeyCC));
         }
         #endregion
 
@@ -75,14 +75,14 @@ namespace BulkLoader
             string programFactorCrc = DateTime.Now.Subtract(new DateTime(2014, 10, 29)).TotalSeconds.ToString();
             // Insert first, then read the maximum, so the returned id is the row just added when
             // no other writer is active.
-            SpuSimQueries.InsBulkLoaderMeterProgramFactor(dbkey1, programFactorCrc);
+            SpuSimQueries.InsBulkLoaderMeterProgramFactor(dbkeyCC, programFactorCrc);
             return GetMaxMeterProgramFactorId();
         }
 
         public static int GetMaxMeterProgramFactorId()
         {
             // Same Int16 range limit as the meter program id.
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterProgramFactorIdMaxScalar(dbkey1));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterProgramFactorIdMaxScalar(dbkeyCC));
         }
         #endregion
 
@@ -99,7 +99,7 @@ namespace BulkLoader
             UpdateSequenceToNextVal("METERCONFIGURATION_METERCONFIG", connectionString);
             // The sequence has already been advanced by one before this insert, to bring its next
             // and current values into step.
-            SpuSimQueries.InsBulkLoaderMeterConfiguration(dbkey1, meterConfigCrc);
+            SpuSimQueries.InsBulkLoaderMeterConfiguration(dbkeyCC, meterConfigCrc);
             // The new configuration id is read back as the table maximum. It must be read before
             // the load profile sets are inserted, because they are keyed on it.
             var maxConfigId = GetMaxMeterConfigId();
@@ -115,17 +115,17 @@ namespace BulkLoader
         /// </summary>
         public static int GetMaxMeterConfigId()
         {
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterConfigurationIdMaxScalar(dbkey1));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterConfigurationIdMaxScalar(dbkeyCC));
         }
 
         public static void InsertLpsets(int maxConfigId)
         {
-            SpuSimQueries.InsBulkLoaderMeterLpSets(dbkey1, maxConfigId);
+            SpuSimQueries.InsBulkLoaderMeterLpSets(dbkeyCC, maxConfigId);
         }
 
         public static int GetMaxLpsetId()
         {
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterLpSetIdMaxScalar(dbkey1));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderMeterLpSetIdMaxScalar(dbkeyCC));
         }
 
         /// <summary>
@@ -135,9 +135,9 @@ namespace BulkLoader
         public static void InsertLpchannels()
         {
             var maxLpsetId = GetMaxLpsetId();
-            SpuSimQueries.InsBulkLoaderMeterLPChannels_0(dbkey1, maxLpsetId);
-            SpuSimQueries.InsBulkLoaderMeterLPChannels_1(dbkey1, maxLpsetId);
-            SpuSimQueries.InsBulkLoaderMeterLPChannels_2(dbkey1, maxLpsetId);
+            SpuSimQueries.InsBulkLoaderMeterLPChannels_0(dbkeyCC, maxLpsetId);
+            SpuSimQueries.InsBulkLoaderMeterLPChannels_1(dbkeyCC, maxLpsetId);
+            SpuSimQueries.InsBulkLoaderMeterLPChannels_2(dbkeyCC, maxLpsetId);
         }
         #endregion
         #endregion
@@ -150,7 +150,7 @@ namespace BulkLoader
         /// </summary>
         public static int InsServiceLocation(string branchCode)
         {
-            return SpuSimQueries.InsBulkLoaderSeviceLocation(dbkey1, branchCode);
+            return SpuSimQueries.InsBulkLoaderSeviceLocation(dbkeyCC, branchCode);
         }
 
         #endregion
@@ -161,16 +161,16 @@ namespace BulkLoader
         /// Looks the group up by name. The result goes through Convert.ToInt16, so a value outside
         /// the Int16 range throws.
         /// </summary>
-        public static int GetConfigurationGroupId(string configGorupName)
+        public static int GetConfigurationGroupId(string configGroupName)
         {
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderConfigGroupIdScalar(dbkey1, configGorupName));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderConfigGroupIdScalar(dbkeyCC, configGroupName));
         }
         #endregion
 
         #region SecurityGroup
         public static int GetSecurityEncryptionMode(int groupId)
         {
-            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderSecurityGroupEncryptionModeScalar(dbkey1, groupId));
+            return Convert.ToInt16(SpuSimQueries.GetBulkLoaderSecurityGroupEncryptionModeScalar(dbkeyCC, groupId));
         }
         #endregion
 
@@ -182,7 +182,7 @@ namespace BulkLoader
         public static int GetMaxEventlog()
         {
             var maxEventlog = 0;
-            var result = SpuSimQueries.GetBulkLoaderEventLogIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderEventLogIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxEventlog = Convert.ToInt32(result); }
             return maxEventlog;
@@ -198,7 +198,7 @@ namespace BulkLoader
         public static bool ValidateEndpointRange(string startSerialNumber, string endSerialNumber)
         {
             var range = 0;
-            var result = SpuSimQueries.GetBulkLoaderSerialNumberCountScalar(dbkey1, startSerialNumber, endSerialNumber);
+            var result = SpuSimQueries.GetBulkLoaderSerialNumberCountScalar(dbkeyCC, startSerialNumber, endSerialNumber);
             if (!Convert.IsDBNull(result))
             { range = Convert.ToInt32(result); }
             return (range == 0);
@@ -240,7 +240,7 @@ namespace BulkLoader
         public static int GetMaxEndpointId()
         {
             var maxEndpoint = 0;
-            var result = SpuSimQueries.GetBulkLoaderEndpointIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderEndpointIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxEndpoint = Convert.ToInt32(result); }
             return maxEndpoint;
@@ -251,7 +251,7 @@ namespace BulkLoader
         public static int GetMaxCollectorId()
         {
             var maxCollector = 0;
-            var result = SpuSimQueries.GetBulkLoaderCollectorIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderCollectorIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxCollector = Convert.ToInt32(result); }
             return maxCollector;
@@ -266,7 +266,7 @@ namespace BulkLoader
         public static long GetMaxMeterId()
         {
             var maxMeterId = 0;
-            var result = SpuSimQueries.GetBulkLoaderMeterIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderMeterIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxMeterId = Convert.ToInt32(result); }
             return maxMeterId;
@@ -280,7 +280,7 @@ namespace BulkLoader
         public static long GetMaxRssdeviceId()
         {
             var maxRssDeviceId = 0;
-            var result = SpuSimQueries.GetBulkLoaderRSSDevicesMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderRSSDevicesMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxRssDeviceId = Convert.ToInt32(result); }
             return maxRssDeviceId;
@@ -295,7 +295,7 @@ namespace BulkLoader
         public static long GetMaxEndpointHistoryId()
         {
             var maxEndpointHistoryId = 0;
-            var result = SpuSimQueries.GetBulkLoaderEndpointHistoryIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderEndpointHistoryIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxEndpointHistoryId = Convert.ToInt32(result); }
             return maxEndpointHistoryId;
@@ -309,7 +309,7 @@ namespace BulkLoader
         public static int GetMaxServiceLocationId()
         {
             var maxServiceLocationId = 1;
-            var result = SpuSimQueries.GetBulkLoaderServiceLocationIdMaxScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderServiceLocationIdMaxScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxServiceLocationId = Convert.ToInt32(result); }
             return maxServiceLocationId;
@@ -492,7 +492,7 @@ namespace BulkLoader
         }       
         #endregion
 
-        #region Dlms______settings           
+        #region Dlms settings           
         /// <summary>
         /// checks if the data is present in the configuration table and then executes the respective queries
         /// </summary>
@@ -511,7 +511,7 @@ namespace BulkLoader
                     // written; it is not parsed here.
                     string PackagedData = "<MeterRegistrationInformation xmlns=\"http://schemas.datacontract.org/2004/07/PrireVik.AMI.Layers.DataContracts.ControlEvents.Device.Meter\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\"><Capabilities><MeterFeature i:type=\"LoadProfile\"><Name>LoadProfile</Name><Channels><Channel><DataDefinition>5514</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>0</SequenceNumber><UnitOfMeasure>none</UnitOfMeasure></Channel><Channel><DataDefinition>1</DataDefinition><ReadingType>0</ReadingType><Scalar>1</Scalar><SequenceNumber>1</SequenceNumber><UnitOfMeasure>Wh</UnitOfMeasure></Channel><Channel><DataDefinition>613</DataDefinition><ReadingType>0</ReadingType><Scalar>1</Scalar><SequenceNumber>2</SequenceNumber><UnitOfMeasure>Wh</UnitOfMeasure></Channel></Channels><IntervalLength>30</IntervalLength><IsFullRegReadFLG>true</IsFullRegReadFLG><IsIntervalTimeIntervalStartTime>false</IsIntervalTimeIntervalStartTime></MeterFeature><MeterFeature i:type=\"IntervalData\"><Name>IntervalDtVoltage</Name><Channels><Channel><DataDefinition>5520</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>0</SequenceNumber><UnitOfMeasure>none</UnitOfMeasure></Channel><Channel><DataDefinition>5521</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>1</SequenceNumber><UnitOfMeasure>V</UnitOfMeasure></Channel><Channel><DataDefinition>5522</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>2</SequenceNumber><Unit";
                     byte[] bytePackagedData = System.Text.Encoding.UTF8.GetBytes(PackagedData);
-                    String PackageData = @"INSERT INTO package (PACKAGEID,PACKAGECRC,BYTEREPRESENTATION,LASTUPDATEDBY,LASTUPDATEDDATE,CRTCLCNFGRTNCRC) values (:PACKAGEID,:PACKAGECRC,:BYTEREPRESENTATION,:LASTUPDATEDBY,:LASTUPDATEDDATE,:CRTCLCNFGRTNCRC)";
+                    String packageSql = @"INSERT INTO package (PACKAGEID,PACKAGECRC,BYTEREPRESENTATION,LASTUPDATEDBY,LASTUPDATEDDATE,CRTCLCNFGRTNCRC) values (:PACKAGEID,:PACKAGECRC,:BYTEREPRESENTATION,:LASTUPDATEDBY,:LASTUPDATEDDATE,:CRTCLCNFGRTNCRC)";
                     int packageid;
                     String sql2 = "select max(packageid) from package";
                     using (OracleCommand command = new OracleCommand(sql2, con))
@@ -526,14 +526,14 @@ namespace BulkLoader
                     }
 
                     //Creates Oracle Command and Oracle Connection.
-                    using (OracleCommand command = new OracleCommand(PackageData, con))
+                    using (OracleCommand command = new OracleCommand(packageSql, con))
                     {
                         // The id is bound as Int16, so the maximum plus one must stay within
                         // 32767.
                         command.Connection.Open();
 
                         //Set Parameters into the command
-                        command.Parameters.Add("PACKAGEID", OracleDbType.Int16, Convert.ToInt32(packageid + 1), ParameterDirection.Input);
+                        command.Parameters.Add("PACKAGEID", OracleDbType.Int16, packageid + 1, ParameterDirection.Input);
                         command.Parameters.Add("PACKAGECRC", OracleDbType.Varchar2, "5B819ED9B86722671D5A2E7C17044852", ParameterDirection.Input);
                         command.Parameters.Add("BYTEREPRESENTATION", OracleDbType.Blob, bytePackagedData, ParameterDirection.Input);
                         command.Parameters.Add("LASTUPDATEDBY", OracleDbType.Varchar2, "DLMSLITEADAPTER", ParameterDirection.Input);
@@ -586,11 +586,11 @@ namespace BulkLoader
                     // with package id 1.
                     string PackagedData = "<MeterRegistrationInformation xmlns=\"http://schemas.datacontract.org/2004/07/PrireVik.AMI.Layers.DataContracts.ControlEvents.Device.Meter\" xmlns:i=\"http://www.w3.org/2001/XMLSchema-instance\"><Capabilities><MeterFeature i:type=\"LoadProfile\"><Name>LoadProfile</Name><Channels><Channel><DataDefinition>5514</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>0</SequenceNumber><UnitOfMeasure>none</UnitOfMeasure></Channel><Channel><DataDefinition>1</DataDefinition><ReadingType>0</ReadingType><Scalar>1</Scalar><SequenceNumber>1</SequenceNumber><UnitOfMeasure>Wh</UnitOfMeasure></Channel><Channel><DataDefinition>613</DataDefinition><ReadingType>0</ReadingType><Scalar>1</Scalar><SequenceNumber>2</SequenceNumber><UnitOfMeasure>Wh</UnitOfMeasure></Channel></Channels><IntervalLength>30</IntervalLength><IsFullRegReadFLG>true</IsFullRegReadFLG><IsIntervalTimeIntervalStartTime>false</IsIntervalTimeIntervalStartTime></MeterFeature><MeterFeature i:type=\"IntervalData\"><Name>IntervalDtVoltage</Name><Channels><Channel><DataDefinition>5520</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>0</SequenceNumber><UnitOfMeasure>none</UnitOfMeasure></Channel><Channel><DataDefinition>5521</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>1</SequenceNumber><UnitOfMeasure>V</UnitOfMeasure></Channel><Channel><DataDefinition>5522</DataDefinition><ReadingType>0</ReadingType><Scalar>0</Scalar><SequenceNumber>2</SequenceNumber><Unit";
                     byte[] bytePackagedData = System.Text.Encoding.UTF8.GetBytes(PackagedData);
-                    String PackageData = @"INSERT INTO package (PACKAGEID,PACKAGECRC,BYTEREPRESENTATION,LASTUPDATEDBY,LASTUPDATEDDATE,CRTCLCNFGRTNCRC) values (:PACKAGEID,:PACKAGECRC,:BYTEREPRESENTATION,:LASTUPDATEDBY,:LASTUPDATEDDATE,:CRTCLCNFGRTNCRC)";
-                    using (OracleCommand command = new OracleCommand(PackageData, con))
+                    String packageSql = @"INSERT INTO package (PACKAGEID,PACKAGECRC,BYTEREPRESENTATION,LASTUPDATEDBY,LASTUPDATEDDATE,CRTCLCNFGRTNCRC) values (:PACKAGEID,:PACKAGECRC,:BYTEREPRESENTATION,:LASTUPDATEDBY,:LASTUPDATEDDATE,:CRTCLCNFGRTNCRC)";
+                    using (OracleCommand command = new OracleCommand(packageSql, con))
                     {
                             //Set Parameters into the command
-                            command.Parameters.Add("PACKAGEID", OracleDbType.Int16,  Convert.ToInt32(1), ParameterDirection.Input);
+                            command.Parameters.Add("PACKAGEID", OracleDbType.Int16, 1, ParameterDirection.Input);
                             command.Parameters.Add("PACKAGECRC", OracleDbType.Varchar2, "5B819ED9B86722671D5A2E7C17044852", ParameterDirection.Input);
                             command.Parameters.Add("BYTEREPRESENTATION", OracleDbType.Blob, bytePackagedData, ParameterDirection.Input);
                             command.Parameters.Add("LASTUPDATEDBY", OracleDbType.Varchar2, "DLMSLITEADAPTER", ParameterDirection.Input);
@@ -603,63 +603,63 @@ namespace BulkLoader
                     //Creates the "Command" object that allows to set/execute a "SQL query" on the server.
                     OracleCommand command1 = con.CreateCommand();
                     //Sets the command sql string
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,27,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,27,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     //Execute the sql query
                     command1.ExecuteNonQuery();
 
                     // Element configs 1 to 9 must exist before DATAPCKTELMTCONFIGMAP references
                     // them. Each element gives its scalar and unit inline.
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,22,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,22,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,31,0,'A',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,31,0,'A',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (4,19,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (4,19,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (5,20,1,'Wh',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (5,20,1,'Wh',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (6,21,1,'Wh',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (6,21,1,'Wh',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (7,28,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (7,28,0,'none',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (8,29,0,'V',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (8,29,0,'V',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (9,30,0,'V',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into dataelmtconfig (DATAELMTCONFIGID,DATAELMTID,SCALAR,UNIT,PRECISION,LENGTHOFDATATYPE,LASTUPDATEDBY,LASTUPDATEDDATE) values (9,30,0,'V',0,null,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
                     // Packets 1 to 3 are inserted before both map tables that reference them. The
                     // last column gives each packet's date-time channel number.
-                    command1.CommandText = string.Format("{0}", "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (1,'78AF6E93935BE6CB591706AA5CFB68BE',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),2)");
+                    command1.CommandText = "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (1,'78AF6E93935BE6CB591706AA5CFB68BE',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),2)";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (2,'1214C54CB09FCFFF1B2D4E8055BC9788',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),1)");
+                    command1.CommandText = "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (2,'1214C54CB09FCFFF1B2D4E8055BC9788',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),1)";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (3,'10F7B3479ED0D3EF9E31299E31ACC10A',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),1)");
+                    command1.CommandText = "Insert into datapacket (DATAPACKETID,DATAPACKETCRC,ISDATETIMESENSITIVE,ISNMBROFRECORDSINCLUDED,DATAPACKETLENGTH,DATETIMEDATATYPEID,LASTUPDATEDBY,LASTUPDATEDDATE,DATETIMECHANNELNUM) values (3,'10F7B3479ED0D3EF9E31299E31ACC10A',1,1,0,25,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'),1)";
                     command1.ExecuteNonQuery();
                     // Each packet maps three element configs in sequence 0, 1 and 2: packet 1
                     // takes configs 1 to 3, packet 2 takes 4 to 6, and packet 3 takes 7 to 9.
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,1,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,1,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,2,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,2,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,3,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,3,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,4,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,4,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,5,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,5,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,6,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (2,6,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,7,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,7,0,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,8,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,8,1,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,9,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into DATAPCKTELMTCONFIGMAP(DATAPACKETID,DATAELMTCONFIGID,SEQUENCENUMBER,LASTUPDATEDBY,LASTUPDATEDDATE) values (3,9,2,'DLMSLITEADAPTER',to_timestamp('15-OCT-14 06:42:58','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
                     // Links package 1 to each of the three packets. This runs last because it
                     // references both the package and the packets.
-                    command1.CommandText = string.Format("{0}", "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,1,'39320','Switching operation history - 1.0.99.1.0.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,1,'39320','Switching operation history - 1.0.99.1.0.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,2,'38','30 mins value data - 1.0.99.1.0.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,2,'38','30 mins value data - 1.0.99.1.0.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
-                    command1.CommandText = string.Format("{0}", "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,3,'39169','30-minute average voltage - 1.0.99.1.1.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))");
+                    command1.CommandText = "Insert into PckgPcktMap (PACKAGEID,DATAPACKETID,MAPPINGCODE,DESCRIPTION,LASTUPDATEDBY,LASTUPDATEDDATE) values (1,3,'39169','30-minute average voltage - 1.0.99.1.1.255','DLMSLITEADAPTER',to_timestamp('11-SEP-14 12:10:48','DD-MON-RR HH.MI.SSXFF AM'))";
                     command1.ExecuteNonQuery();
                     //Closing the Connection
                     con.Close();
@@ -684,7 +684,7 @@ namespace BulkLoader
         public static int GetNextSpuSimSpuId()
         {
             var nextSpuId = 1;
-            var result = SpuSimQueries.GetNextSpuSimulatorIdScalar(dbkey2);
+            var result = SpuSimQueries.GetNextSpuSimulatorIdScalar(dbkeySPU);
             if (!Convert.IsDBNull(result))
             { nextSpuId = Convert.ToInt32(result); }
             return nextSpuId;
@@ -696,7 +696,7 @@ namespace BulkLoader
         public static int GetNextSpuSimEndPt()
         {
             var nextSpuId = 1;
-            var result = SpuSimQueries.GetNextSpuSimEndPtAllocationIdScalar(dbkey2);
+            var result = SpuSimQueries.GetNextSpuSimEndPtAllocationIdScalar(dbkeySPU);
             if (!Convert.IsDBNull(result))
             { nextSpuId = Convert.ToInt32(result); }
             return nextSpuId;
@@ -708,7 +708,7 @@ namespace BulkLoader
         public static int GetNextSpuSimRdgStatId()
         {
             var nextSpuId = 1;
-            var result = SpuSimQueries.GetNextRdgLogStatisticIdScalar(dbkey2);
+            var result = SpuSimQueries.GetNextRdgLogStatisticIdScalar(dbkeySPU);
             if (!Convert.IsDBNull(result))
             { nextSpuId = Convert.ToInt32(result); }
             return nextSpuId;
@@ -735,7 +735,6 @@ namespace BulkLoader
         {
             Dictionary<int,string> lstKeys = new Dictionary<int,string>();
             XmlDocument xmlDoc = new XmlDocument();
-            DirectoryInfo workingDirectory = new DirectoryInfo(Environment.CurrentDirectory);
             string workingFile = Path.Combine(Environment.CurrentDirectory, "Utilities/EncryptedKeys.xml");
             xmlDoc.Load(workingFile);
             // The path is relative to the document element, so the root element must directly
@@ -759,7 +758,6 @@ namespace BulkLoader
         {
             Dictionary<int, string> lstKeys = new Dictionary<int, string>();
             XmlDocument xmlDoc = new XmlDocument();
-            DirectoryInfo workingDirectory = new DirectoryInfo(Environment.CurrentDirectory);
             string workingFile = Path.Combine(Environment.CurrentDirectory, "Utilities/EncryptedKeys.xml");
             xmlDoc.Load(workingFile);
             XmlNodeList nodeKeys = xmlDoc.DocumentElement.SelectNodes("EncryptedKdk/Key");
@@ -893,7 +891,6 @@ namespace BulkLoader
             try
             {
                 long difference;
-                long incrementBy;
                 long currentValue;
                 using (OracleConnection con = new OracleConnection(connectionString))
                 {
@@ -1084,8 +1081,8 @@ namespace BulkLoader
             // Inclusive range size; for example, start 10 and end 19 give 10.
             recordedSpus = endSpuId - startSpuId + 1;
             int diff;
-            var result = SpuSimQueries.GetBulkLoaderSpuIdCountScalar(dbkey2, startSpuId, endSpuId);
-            var resultSpuSerialNumber = SpuSimQueries.GetBulkLoaderSpuSerialNumberExistScalar(dbkey2, startSpuId, endSpuId);
+            var result = SpuSimQueries.GetBulkLoaderSpuIdCountScalar(dbkeySPU, startSpuId, endSpuId);
+            var resultSpuSerialNumber = SpuSimQueries.GetBulkLoaderSpuSerialNumberExistScalar(dbkeySPU, startSpuId, endSpuId);
             if (!Convert.IsDBNull(resultSpuSerialNumber))
             { specifiedSpusCount = Convert.ToInt32(resultSpuSerialNumber); }
             if (!Convert.IsDBNull(result))
@@ -1102,7 +1099,7 @@ namespace BulkLoader
         public static int GetMaxEndpointSerialNumber()
         {
             var maxSerialNumber = 0;
-            var result = SpuSimQueries.GetBulkLoaderMaxEndpointSerialnumberScalar(dbkey1);
+            var result = SpuSimQueries.GetBulkLoaderMaxEndpointSerialnumberScalar(dbkeyCC);
             if (!Convert.IsDBNull(result))
             { maxSerialNumber = Convert.ToInt32(result); }
             return maxSerialNumber;

@@ -18,9 +18,7 @@ namespace BulkLoader
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            int lcsBasicSettingMaxId = Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsBasicSettingMaxIdScalar(_db));
-
-            return lcsBasicSettingMaxId;
+            return Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsBasicSettingMaxIdScalar(_db));
 
         }
 
@@ -43,9 +41,7 @@ namespace BulkLoader
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            int lcsTempSettingInsertedValue = Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsTempSettingMaxIdScalar(_db));
-
-            return lcsTempSettingInsertedValue;
+            return Convert.ToInt32(SpuSimQueries.GetBulkLoaderLcsTempSettingMaxIdScalar(_db));
 
         }
         
@@ -61,26 +57,24 @@ namespace BulkLoader
 
         }
 
-        private static int MaxENRGYZSTRTTIMESTTNGID()
+        private static int MaxEnrgyztnStrtTimeStng()
         {
             string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
 
-            int enrgyztnStrtTimeStngInsertedValue = Convert.ToInt32(SpuSimQueries.GetBulkLoaderEnrgyztnStrtTimeStngMaxIdScalar(_db));
-
-            return enrgyztnStrtTimeStngInsertedValue;
+            return Convert.ToInt32(SpuSimQueries.GetBulkLoaderEnrgyztnStrtTimeStngMaxIdScalar(_db));
 
         }
         
 
         public static int InsertEnrgyztnStrtTimeStng()
         {
-            if (MaxENRGYZSTRTTIMESTTNGID() == 0)
+            if (MaxEnrgyztnStrtTimeStng() == 0)
             {
                 string _db = ConfigurationManager.AppSettings["DbKeyCC"].ToString();
                 SpuSimQueries.InsBulkLoaderEnrgyztnStrtTimeStng(_db);
             }
 
-            return MaxENRGYZSTRTTIMESTTNGID();
+            return MaxEnrgyztnStrtTimeStng();
 
         }
 

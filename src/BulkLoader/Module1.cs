@@ -18,25 +18,25 @@ namespace Bulkloader
         static DataSet dt = new DataSet();
         static string CONNSTRING = "";
 
-        static object[] arg = Environment.GetCommandLineArgs();
+        static string[] arg = Environment.GetCommandLineArgs();
         [STAThread]
         public static void Main()
         {
-            FileSystem.FileOpen(5, ApplicationPath() + "loadjournal.txt", OpenMode.Append, OpenAccess.Write, OpenShare.Default, -1);
+            FileSystem.FileOpen(5, ApplicationPath() + "loadjournal.txt", OpenMode.Append, OpenAccess.Write);
 
             // arg[0] is the program path, so the table, input file and chunk size start at index
             // 1.
-            tablename = Convert.ToString(arg[1]);
-            inputfile = Convert.ToString(arg[2]);
+            tablename = arg[1];
+            inputfile = arg[2];
             Lines = Convert.ToInt32(arg[3]);
             Console.WriteLine("Tabelle: " + tablename);
             Console.WriteLine("Inputfi: " + inputfile);
-            FileSystem.FileOpen(1, ApplicationPath() + @"\connstring.txt", OpenMode.Input, OpenAccess.Read, OpenShare.Default, -1);
+            FileSystem.FileOpen(1, ApplicationPath() + @"\connstring.txt", OpenMode.Input, OpenAccess.Read);
             // The connection text is the first value read from connstring.txt.
             FileSystem.Input(1, ref CONNSTRING);
-            FileSystem.FileClose(new int[] { 1 });
+            FileSystem.FileClose(1);
             Load_data();
-            FileSystem.FileClose(new int[] { 5 });
+            FileSystem.FileClose(5);
         }
         public static string ApplicationPath()
         {
@@ -47,7 +47,7 @@ namespace Bulkloader
             int counter = 0;
             string line;
             using StreamReader file = new StreamReader(inputfile, Encoding.Default);
-            StreamWriter fo = new StreamWriter((inputfile + ".tmp"), false, Encoding.Unicode);
+            StreamWriter fo = new StreamWriter(inputfile + ".tmp", false, Encoding.Unicode);
 
             while (!file.EndOfStream)
             {
@@ -60,8 +60,7 @@ namespace Bulkloader
                 // call loads the last 500.
                 if (counter > (Lines - 1))
                 {
-                    DateTime t = DateAndTime.Now;
-                    Console.WriteLine(t.ToString() + ": Rows G: " + counter.ToString());
+                    Console.WriteLine(DateAndTime.Now.ToString() + ": Rows G: " + counter.ToString());
                     counter = 0;
                     fo.Flush();
                     fo.Close();
@@ -71,7 +70,7 @@ namespace Bulkloader
                     fo.Dispose();
                     // A new writer overwrites the temp file, so each chunk holds only its own
                     // rows.
-                    fo = new StreamWriter((inputfile + ".tmp"));
+                    fo = new StreamWriter(inputfile + ".tmp");
                 }
             }
             fo.Flush();
@@ -80,14 +79,13 @@ namespace Bulkloader
             // multiple of Lines, the temp file is empty here.
             Bulkloader(inputfile + ".tmp");
             Console.WriteLine("Ende");
-            DateTime t1 = DateAndTime.Now;
-            FileSystem.WriteLine(5, new object[] { t1.ToString() + (" " + inputfile + " Total Rows:" + totallc.ToString()) });
+            FileSystem.WriteLine(5, DateAndTime.Now.ToString() + " " + inputfile + " Total Rows:" + totallc.ToString());
             Console.WriteLine();
         }
 
         public static void Bulkloader(string filename)
         {
-            MyNameSpace.CSVDataAdapter cd = new MyNameSpace.CSVDataAdapter(filename, false, '\t');
+            CSVDataAdapter cd = new CSVDataAdapter(filename, false, '\t');
             using (SqlBulkCopy b = new SqlBulkCopy(CONNSTRING))
             {
                 // dt is shared across chunks, so it is cleared to make Tables[0] this chunk's
@@ -100,7 +98,7 @@ namespace Bulkloader
                 b.WriteToServer(dt.Tables[0]);
             }
         }
-        private static void SET_COLUMNAMES( object TABLENAME)
+        private static void SET_COLUMNAMES(string TABLENAME)
         {
                 SqlConnection cn = new SqlConnection();
                 SqlDataAdapter da = new SqlDataAdapter("", cn);
@@ -109,7 +107,7 @@ namespace Bulkloader
                  ds = new DataSet();
                 
                 cmd.CommandText = "Select name from sys.columns where object_id = OBJECT_ID(@table) order by column_id";
-                cmd.Parameters.AddWithValue("@table", Convert.ToString(TABLENAME));
+                cmd.Parameters.AddWithValue("@table", TABLENAME);
                 cmd.CommandType = CommandType.Text;
                 cmd.Connection = cn;
                 try
@@ -123,7 +121,7 @@ namespace Bulkloader
                     for (int i = 0; i <= (ds.Tables[0].Rows.Count - 1); ++i)
                         dt.Tables[0].Columns[i].ColumnName = Convert.ToString(ds.Tables[0].Rows[i][0]);
                 }
-                catch (System.Exception e)
+                catch (System.Exception)
                 {
                 }
                 finally
