@@ -27,7 +27,7 @@ namespace BulkLoader.Tests
                 StartingSerialNumber = 5000,
                 EndpointsCount = count,
                 MinimumCollectorID = 10,
-                MaximunCollectorID = 14,
+                MaximumCollectorID = 14,
                 IPAddress = "fdfd",
                 EndpointNPLType = PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.EndpointNPLType.SBS
             };

@@ -104,7 +104,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
                     TextWriter tw = new StreamWriter(Parameters.FolderPath + @"\ProgressTracker.txt", true);
 
                     //write a line of text to the file
-                    tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", task.Name, e.Message.ToString(), e.StackTrace.ToString()));
+                    tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", task.Name, e.Message, e.StackTrace));
                     tw.WriteLine();
                     tw.Close();
 

@@ -94,7 +94,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
             catch (Exception ex)
             {
                 TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                writer.Write(String.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                writer.Write(String.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 writer.WriteLine();
                 writer.Close();
 

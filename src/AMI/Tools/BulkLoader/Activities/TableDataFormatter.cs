@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -24,13 +25,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities
         /// </summary>
         protected const int NewLineSize = 2;
 
-        protected const int EnterCharecter = NewLineSize;
-
         public TableFormatterParameters Parameters { get; private set; }
 
         protected int BufferSize { get; set; }
 
-        private readonly System.Collections.Generic.HashSet<string> filesWritten = new System.Collections.Generic.HashSet<string>();
+        private readonly HashSet<string> filesWritten = new HashSet<string>();
 
         protected string TargetDirectory { get; set; }
 

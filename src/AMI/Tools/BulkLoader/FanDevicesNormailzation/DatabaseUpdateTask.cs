@@ -45,7 +45,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.FanDevicesNormailzation
                 using (OracleConnection conn = new OracleConnection(ConnectionString))
                 {
                     conn.Open();
-                    OracleCommand cmd = conn.CreateCommand();
                     // Only endpoints of type 13 inside the id range are matched, and each such
                     // endpoint's spuid must equal a collectorid for the row to change. Collectors
                     // with no matching endpoint keep their old cltrappedptid.

@@ -56,10 +56,10 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             }
             catch (Exception ex)
             {
-                TextWriter progressReport1 = new StreamWriter(Parameters.FolderPath + @"\ProgressTracker.txt", true);
-                progressReport1.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", "Cleaning ", ex.Message.ToString(), ex.StackTrace.ToString()));
-                progressReport1.WriteLine();
-                progressReport1.Close();
+                TextWriter progressReport = new StreamWriter(Parameters.FolderPath + @"\ProgressTracker.txt", true);
+                progressReport.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", "Cleaning ", ex.Message, ex.StackTrace));
+                progressReport.WriteLine();
+                progressReport.Close();
                 return true;
             }
             return true;

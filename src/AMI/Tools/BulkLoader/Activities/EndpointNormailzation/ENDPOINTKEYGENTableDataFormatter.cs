@@ -34,7 +34,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// <summary>
         /// Gets Row size
         /// </summary>
-        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 6 + EnterCharecter; } }
+        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 6 + NewLineSize; } }
 
         /// <summary>
         /// Gets the table name

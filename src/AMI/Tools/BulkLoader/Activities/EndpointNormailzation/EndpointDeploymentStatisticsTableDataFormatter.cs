@@ -19,7 +19,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 // Measures the already-resolved format, so the date length is counted in the row
                 // size.
-                return format.Length + SpecifierLength - 3 + EnterCharecter;
+                return format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 

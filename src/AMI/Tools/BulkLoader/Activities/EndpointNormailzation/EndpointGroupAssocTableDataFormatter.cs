@@ -55,8 +55,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 // Counts three specifiers in both cases, although the unresolved format with fewer
                 // rows is shorter.
-                if(isSecurityNeeded) return formatWithSecurity.Length + (SpecifierLength * 3) - 9 + EnterCharecter;
-                else return formatWithoutSecurity.Length + (SpecifierLength * 3) - 9 + EnterCharecter;
+                if(isSecurityNeeded) return formatWithSecurity.Length + (SpecifierLength * 3) - 9 + NewLineSize;
+                else return formatWithoutSecurity.Length + (SpecifierLength * 3) - 9 + NewLineSize;
             }
         }
 

@@ -41,7 +41,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             get
             {
                 // Sized from the resolved format, so the fixed IDs are already in its length.
-                return format.Length + SpecifierLength - 3 + EnterCharecter;
+                return format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 

@@ -125,7 +125,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                 // line throws and the original error is not wrapped.
                 TextWriter tw = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
 
-                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, e.Message.ToString(), e.StackTrace.ToString()));
+                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, e.Message, e.StackTrace));
                 tw.WriteLine();
                 tw.Close();
 
@@ -415,7 +415,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                         ,
                         MinimumCollectorID = Parameters.MinimumCollectorID
                         ,
-                        MaximunCollectorID = Parameters.MaximumCollectorID
+                        MaximumCollectorID = Parameters.MaximumCollectorID
                         ,
                         EndpointTypeID = Parameters.EndpointTypeID
                         ,
@@ -461,7 +461,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                         ,
                         MinimumCollectorID = Parameters.MinimumCollectorID
                         ,
-                        MaximunCollectorID = Parameters.MaximumCollectorID
+                        MaximumCollectorID = Parameters.MaximumCollectorID
                         ,
                         EndpointTypeID = Parameters.EndpointTypeID
                         ,
@@ -505,7 +505,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                     ,
                     MinimumCollectorID = Parameters.MinimumCollectorID
                     ,
-                    MaximunCollectorID = Parameters.MaximumCollectorID
+                    MaximumCollectorID = Parameters.MaximumCollectorID
                     ,
                     EndpointTypeID = Parameters.EndpointTypeID
                     ,

@@ -34,7 +34,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// Gets Row size
         /// [Count of (Sum of all field's length mentioned in format + tab) - (Tab count as specifier) + Enter-charecter]
         /// </summary>
-        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 6 + EnterCharecter; } }
+        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 6 + NewLineSize; } }
 
         /// <summary>
         /// Gets the table name

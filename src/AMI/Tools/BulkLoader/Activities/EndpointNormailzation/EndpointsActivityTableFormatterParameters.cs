@@ -36,7 +36,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// <summary>
         /// Gets or sets max collector id
         /// </summary>
-        public int MaximunCollectorID { get; set; }
+        public int MaximumCollectorID { get; set; }
 
         /// <summary>
         /// Gets or sets Endpoint Type

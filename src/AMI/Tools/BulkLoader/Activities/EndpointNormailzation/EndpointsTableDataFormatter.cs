@@ -7,9 +7,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// once, and renumbers slots 0, 5, 6, 8 and 9 to {0} through {4} for the per-endpoint pass.
         /// </summary>
         private string format = @"{0},{8},{7},{0},8,{6},,,0,0,7.2,0,6,6/5/2013,{1},0,,,1,{2},0,0,{1},0,,,,,,,,{3},,0,,-1,{2},,0,0,0,0,0,0,,,0,0,,,,1/1/2004,0,{4},,0,0,0,1,0,0,0,0,0,0,1,09.255-08.59,,0,,{1},0,0,0,0,0,0,,1002,,,,0,0,0,0,0,{9},,,,{5},,,1";
-        
-        private EndpointsActivityTableFormatterParameters ep;
-        private int eq;
 
         /// <summary>
         /// Each data file chunk holds at most this many endpoints.
@@ -50,8 +47,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             }
         }
 
-        private EndpointsActivityTableFormatterParameters ActivitySpecificParameters { get => ep; set => ep = value; }
-        private int TotalCollectors { get => eq; set => eq = value; }
+        private EndpointsActivityTableFormatterParameters ActivitySpecificParameters { get; set; }
+        private int TotalCollectors { get; set; }
 
         /// <summary>
         /// The parameters must be EndpointsActivityTableFormatterParameters; the "as" cast yields
@@ -62,14 +59,14 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             this.ActivitySpecificParameters = parameters as EndpointsActivityTableFormatterParameters;
             // Number of collector IDs in the inclusive range, for example Minimum 10 and Maximum
             // 14 give 5.
-            this.TotalCollectors = this.ActivitySpecificParameters.MaximunCollectorID - this.ActivitySpecificParameters.MinimumCollectorID + 1;
+            this.TotalCollectors = this.ActivitySpecificParameters.MaximumCollectorID - this.ActivitySpecificParameters.MinimumCollectorID + 1;
             // Placeholder tokens passed as arguments keep the per-endpoint slots open for
             // GetEndpointRecord after the fixed values are written.
-            this.format = string.Format(this.format, new object[]{"{0}", ActivitySpecificParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), this.ActivitySpecificParameters.ConfigurationGroupID,
+            this.format = string.Format(this.format, "{0}", ActivitySpecificParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), this.ActivitySpecificParameters.ConfigurationGroupID,
                                                                                  this.ActivitySpecificParameters.EndpointModelID,
                                                                                  this.ActivitySpecificParameters.HWModelID,
                                                                                  "{1}","{2}",
-                                                                                this.ActivitySpecificParameters.EndpointTypeID,"{3}","{4}"});
+                                                                                this.ActivitySpecificParameters.EndpointTypeID,"{3}","{4}");
         }
 
         /// <summary>
@@ -86,7 +83,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             // address derived from the serial number and collector.
             string ipAddressV6 = this.ActivitySpecificParameters.EndpointNPLType == EndpointNPLType.M2M? this.ActivitySpecificParameters.IPAddress  : PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Helper.IpAddressHelper.GetIPV6Address(this.ActivitySpecificParameters.IPAddress, serialNumber, collectorId);
 
-            return string.Format(this.TableDataFormat, new object[] { endpointID,  ipAddressV6 , collectorId, serialNumber, ipAddressV4 });
+            return string.Format(this.TableDataFormat, endpointID,  ipAddressV6 , collectorId, serialNumber, ipAddressV4);
         }
 
         public static long GetIPAddrNum(string ipAddr)

@@ -6,11 +6,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
     /// </summary>
     public class EventLogTableFormatterParameters:TableFormatterParameters
     {
-        private int er;
-        public int MaxEventID { get => er; set => er = value; }
-        public EventLogTableFormatterParameters()
-        {
-        }
+        public int MaxEventID { get; set; }
     }
     public class EventLogTableDataFormatter : TableDataFormatter
     {
@@ -20,8 +16,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// </summary>
         private string format = "{0},{3},{2},,,1000,SYSTEM,,Endpoint Registration processed for device with serial number {2}.,1, {3},540,,,,,\r\n" +
 "{1},{3},{2},,,1002,SYSTEM,,InitPush processed for device with serial number {2}.,1,{3},540,,,,,";
-         
-        private int es;
 
         protected override int NoOfEndpointPerFileChunk
         {
@@ -37,7 +31,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             {
                 // Six 7-character values replace 18 characters of placeholder text across the two
                 // lines.
-                return this.format.Length + 7 + 7 + 7 + 7 + 7 + 7 - 18 +NewLineSize;
+                return this.format.Length + SpecifierLength * 6 - 18 +NewLineSize;
             }
         }
 
@@ -57,7 +51,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             }
         }
 
-        private int CurrentEventID { get => es; set => es = value; }
+        private int CurrentEventID { get; set; }
 
         /// <summary>
         /// The parameters must be EventLogTableFormatterParameters; otherwise elp is null and this
@@ -67,7 +61,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         {
             EventLogTableFormatterParameters elp = parameters as EventLogTableFormatterParameters;
             this.CurrentEventID = elp.MaxEventID;
-            format = string.Format(format, new object[] { "{0}", "{1}", "{2}", elp.ActivityDateTime.ToString(parameters.DateTimeFormat) });
+            format = string.Format(format, "{0}", "{1}", "{2}", elp.ActivityDateTime.ToString(parameters.DateTimeFormat));
         }
         /// <summary>
         /// Uses two consecutive event IDs per endpoint and advances the counter. Records must be

@@ -19,7 +19,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             get
             {
                 // Three 7-character endpoint IDs replace 9 characters of {0} placeholder text.
-                return this.format.Length + 7 + 7 + 7 - 9 + NewLineSize;
+                return this.format.Length + SpecifierLength * 3 - 9 + NewLineSize;
             }
         }
 

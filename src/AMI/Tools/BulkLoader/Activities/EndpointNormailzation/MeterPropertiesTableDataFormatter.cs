@@ -7,24 +7,16 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
     /// </summary>
     public class MeterPropertiesActivityTableFormatterParameters : TableFormatterParameters
     {
-        private TypeOfLoadingEnum et;
-        private int eu;
-        private int ev;
-        private int ew;
-
         /// <summary>
         /// Type of loading whether HV, LV
         /// </summary>
-        public TypeOfLoadingEnum TypeOfLoading { get => et; set => et = value; }
+        public TypeOfLoadingEnum TypeOfLoading { get; set; }
        
-        public int LoadControlBasicSettingsID { get => eu; set => eu = value; }
+        public int LoadControlBasicSettingsID { get; set; }
         
-        public int LoadControlTemporarySettingsID { get => ev; set => ev = value; }
+        public int LoadControlTemporarySettingsID { get; set; }
         
-        public int EnergizationStartTimeSettingsID { get => ew; set => ew = value; }
-        
-        public MeterPropertiesActivityTableFormatterParameters
-            () : base() { }
+        public int EnergizationStartTimeSettingsID { get; set; }
     }
     public class MeterPropertiesTableDataFormatter : TableDataFormatter
     {
@@ -46,7 +38,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             get
             {
                 // One 7-character endpoint ID replaces the 3-character {0}.
-                return this.format.Length + 7 - 3 + NewLineSize;
+                return this.format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 
@@ -76,11 +68,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             MeterPropertiesActivityTableFormatterParameters ap = parameters as MeterPropertiesActivityTableFormatterParameters;
             // HV loading writes 255 as the switch status; any other loading type writes 1.
             if (ap.TypeOfLoading == TypeOfLoadingEnum.HV)
-                format = string.Format(format, new object[] { "{0}", "{1}", "{2}", "{3}", 255 });
+                format = string.Format(format, "{0}", "{1}", "{2}", "{3}", 255);
             else
-                format = string.Format(format, new object[] { "{0}", "{1}", "{2}", "{3}", 1 });
+                format = string.Format(format, "{0}", "{1}", "{2}", "{3}", 1);
 
-            format = string.Format(format, new object[] { "{0}", ap.LoadControlBasicSettingsID, ap.LoadControlTemporarySettingsID, ap.EnergizationStartTimeSettingsID });
+            format = string.Format(format, "{0}", ap.LoadControlBasicSettingsID, ap.LoadControlTemporarySettingsID, ap.EnergizationStartTimeSettingsID);
         }
 
         protected override string GetEndpointRecord(int endpointID, int serialNumber)

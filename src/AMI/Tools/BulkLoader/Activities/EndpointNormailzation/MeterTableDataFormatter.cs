@@ -33,7 +33,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             get
             {
                 // RecordSize is based on the non-HV format only.
-                return this.format.Length + 7 + 7 + 7 - 9 + NewLineSize;
+                return this.format.Length + SpecifierLength * 3 - 9 + NewLineSize;
             }
         }
 
@@ -60,11 +60,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             MetersTableFormatterParameters meterTableFormatterParamters = parameters as MetersTableFormatterParameters;
             // Only the date part of the activity time is written, as LASTMETERPRGDTM. The meter ID
             // and meter number are left as {0} and {1}.
-            format = string.Format(format, new object[] { "{0}",parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), meterTableFormatterParamters.ServiceLocationID, "{1}" });
+            format = string.Format(format, "{0}",parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), meterTableFormatterParamters.ServiceLocationID, "{1}");
             this.typeOfLoading = meterTableFormatterParamters.TypeOfLoading;
             // formatHV is prepared only for HV loading; it is read only when typeOfLoading is HV.
             if(this.typeOfLoading==TypeOfLoadingEnum.HV)
-                formatHV = string.Format(formatHV, new object[] { "{0}", parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), meterTableFormatterParamters.ServiceLocationID, "{1}" });
+                formatHV = string.Format(formatHV, "{0}", parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), meterTableFormatterParamters.ServiceLocationID, "{1}");
         }
 
         protected override string GetEndpointRecord(int endpointID, int serialNumber)
@@ -77,10 +77,10 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
                 string hexMeterNo = serialNumber.ToString("X");
                 hexMeterNo = hexMeterNo.PadLeft(8, '0');
                 return string.Format(formatHV,
-                                 new object[] {endpointID, year+hexMeterNo});
+                                 endpointID, year+hexMeterNo);
             }
             else
-                return string.Format(this.TableDataFormat, new object[] { endpointID, serialNumber });
+                return string.Format(this.TableDataFormat, endpointID, serialNumber);
         }
 
         protected override string GetTableColumns()

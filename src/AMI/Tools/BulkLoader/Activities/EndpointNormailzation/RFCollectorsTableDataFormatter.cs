@@ -48,7 +48,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         /// Gets Row size
         /// Count of (Sum of all fields mentioned in format + tab for each field + enter key) - (number of specifier in format + tab) + Enter-charecter
         /// </summary>
-        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 9 + EnterCharecter; } }
+        protected override int RecordSize { get { return format.Length + (SpecifierLength * 3) - 9 + NewLineSize; } }
 
         /// <summary>
         /// Gets / sets the table column and format.

@@ -5,12 +5,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
     /// </summary>
     public class RFEndpointPropertiesActivityTableFormatterParameters : TableFormatterParameters
     {
-        private int ez;
-        private string fa;
-        public int MeterModelID { get => ez; set => ez = value; }
-        public string DcwVersion { get => fa; set => fa = value; }
-
-        public RFEndpointPropertiesActivityTableFormatterParameters() : base() { }
+        public int MeterModelID { get; set; }
+        public string DcwVersion { get; set; }
     }
     public class RFEndpointPropertiesTableDataFormatter : TableDataFormatter
     {
@@ -32,7 +28,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         {
             get
             {
-                return this.format.Length + 7 - 3 + NewLineSize;
+                return this.format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 
@@ -60,7 +56,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
         {
             RFEndpointPropertiesActivityTableFormatterParameters ap = parameters as RFEndpointPropertiesActivityTableFormatterParameters;
 
-            format = string.Format(format, new object[] { "{0}", ap.MeterModelID, ap.ActivityDateTime.ToString(parameters.DateTimeFormat),ap.DcwVersion });
+            format = string.Format(format, "{0}", ap.MeterModelID, ap.ActivityDateTime.ToString(parameters.DateTimeFormat),ap.DcwVersion);
         }
 
         protected override string GetEndpointRecord(int endpointID, int serialNumber)

@@ -20,7 +20,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
             get
             {
                 // Two 7-character endpoint IDs replace two 3-character {0} placeholders.
-                return this.format.Length + 7 + 7 - 6 + NewLineSize;
+                return this.format.Length + SpecifierLength * 2 - 6 + NewLineSize;
             }
         }
 

@@ -11,7 +11,6 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
     public class CleanupScriptsGenerationTask : IBulkLoaderActivityTask
     {
         public event TaskProgressEventHandler TaskProgress;
-        private FanDeviceNormalizationBulkLoaderActivityParameters fc;
 
         public string Name
         {
@@ -29,7 +28,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
             }
         }
 
-        private FanDeviceNormalizationBulkLoaderActivityParameters Parameters { get => fc; set => fc = value; }
+        private FanDeviceNormalizationBulkLoaderActivityParameters Parameters { get; set; }
 
         public CleanupScriptsGenerationTask(FanDeviceNormalizationBulkLoaderActivityParameters parameters)
         {

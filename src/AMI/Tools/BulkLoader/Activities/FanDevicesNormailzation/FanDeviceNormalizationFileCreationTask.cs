@@ -81,7 +81,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                 // The error is written to the progress log here because the wrapping exception
                 // thrown next carries a generic message.
                 TextWriter tw = new StreamWriter((Parameters.FolderPath) + @"\ProgressTracker.txt", true);
-                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 tw.WriteLine();
                 tw.Close();
                 throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);

@@ -54,7 +54,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
 
 
             string sqlLoaderExe = "SQLLDR.exe";
-            SqlLoaderFileCreationEventArgs dummyEvntObj = null;
+            SqlLoaderFileCreationEventArgs currentFile = null;
             String currentArg = null;
             try
             {
@@ -64,22 +64,22 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                     currentArg = Arguments[i];
                     // Arguments was built from FilesToBeLoaded in the same order, so index i names
                     // the same file in both lists.
-                    dummyEvntObj = Activity.FilesToBeLoaded[i];
+                    currentFile = Activity.FilesToBeLoaded[i];
                     // Use ProcessStartInfo class
-                    Process delProgress = new Process();
-                    delProgress.StartInfo = new ProcessStartInfo(sqlLoaderExe, currentArg);
-                    delProgress.StartInfo.UseShellExecute = false;
-                    delProgress.StartInfo.RedirectStandardOutput = true;
-                    delProgress.StartInfo.CreateNoWindow = true;
-                    delProgress.Start();
-                    delProgress.BeginOutputReadLine();
+                    Process sqlLoaderProcess = new Process();
+                    sqlLoaderProcess.StartInfo = new ProcessStartInfo(sqlLoaderExe, currentArg);
+                    sqlLoaderProcess.StartInfo.UseShellExecute = false;
+                    sqlLoaderProcess.StartInfo.RedirectStandardOutput = true;
+                    sqlLoaderProcess.StartInfo.CreateNoWindow = true;
+                    sqlLoaderProcess.Start();
+                    sqlLoaderProcess.BeginOutputReadLine();
                     // Each load finishes before the next starts, which keeps the tables loaded in
                     // generation order.
-                    delProgress.WaitForExit();
+                    sqlLoaderProcess.WaitForExit();
                     // Exit code 2 only warns of rejected rows, which the log file records; any
                     // other non-zero code is a failed load.
-                    int exitCode = delProgress.ExitCode;
-                    delProgress.Close();
+                    int exitCode = sqlLoaderProcess.ExitCode;
+                    sqlLoaderProcess.Close();
                     if (exitCode != 0 && exitCode != 2)
                     {
                         throw new Exception(string.Format("{0} exited with code {1}", sqlLoaderExe, exitCode));
@@ -91,8 +91,8 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                         {
                             TaskName = Name,
                             ProgressMessage =
-                                string.Format("Data File - '{0}' loaded into Table '{1}'", dummyEvntObj.FileGenerated,
-                                              dummyEvntObj.TargetTable)
+                                string.Format("Data File - '{0}' loaded into Table '{1}'", currentFile.FileGenerated,
+                                              currentFile.TargetTable)
                         });
                     }
 
@@ -102,7 +102,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
             {
                 // Failures to start the loader and failed loads land here. A load that runs but
                 // rejects rows does not raise an exception and is still reported as loaded.
-                throw new Exception(string.Format("Error in loading the data into table '{0}' from file '{1}'; Loading Activity Aborted !!", dummyEvntObj.TargetTable, dummyEvntObj.FileGenerated), ex);
+                throw new Exception(string.Format("Error in loading the data into table '{0}' from file '{1}'; Loading Activity Aborted !!", currentFile.TargetTable, currentFile.FileGenerated), ex);
             }
             try
             {

@@ -45,7 +45,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
             {
                 // The format length plus room for a 7-digit ID, minus the "{0}" placeholder, plus
                 // the line break.
-                return format.Length + 7 - 3 + 2;
+                return format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 

@@ -42,7 +42,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
             {
                 // Per-record size estimate used to size the write buffer. It adds room for three
                 // 7-digit IDs and the line break, minus placeholder text.
-                return format.Length + 7 + 7 + 7 - 9 + 2;
+                return format.Length + SpecifierLength * 3 - 9 + NewLineSize;
             }
         }
 

@@ -53,7 +53,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
             {
                 // Estimate of the record size for buffer sizing. It adds room for the serial and
                 // IDs, minus placeholder text, plus the line break.
-                return format.Length + 42 - 18 + 2;
+                return format.Length + 42 - 18 + NewLineSize;
             }
         }
 

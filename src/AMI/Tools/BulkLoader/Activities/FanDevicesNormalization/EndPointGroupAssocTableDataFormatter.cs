@@ -60,7 +60,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
             get
             {
                 // Four rows per record, so four ID allowances and four line-break characters.
-                return format.Length + 7 + 7 + 7 + 7 - 12 + 4;
+                return format.Length + SpecifierLength * 4 - 12 + 4;
             }
         }
 

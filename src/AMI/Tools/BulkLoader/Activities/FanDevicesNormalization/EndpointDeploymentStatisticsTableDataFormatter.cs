@@ -41,7 +41,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
             get
             {
                 // Adds room for two 7-digit IDs, minus placeholder text, plus the line break.
-                return format.Length + 7 + 7 - 6 + 2;
+                return format.Length + SpecifierLength * 2 - 6 + NewLineSize;
             }
         }
 

@@ -39,7 +39,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
 
         protected override int RecordSize
         {
-            get { return format.Length + 7 + 7 + 7 + 7 + 7 - 15 + 2; }
+            get { return format.Length + SpecifierLength * 5 - 15 + NewLineSize; }
         }
 
         protected override int NoOfEndpointPerFileChunk

@@ -61,7 +61,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
         {
             get
             {
-                return format.Length + 7 + 7 + 7 - 9 + 2;
+                return format.Length + SpecifierLength * 3 - 9 + NewLineSize;
             }
         }
 

@@ -35,7 +35,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormalization
 
         protected override int RecordSize
         {
-            get { return format.Length + 7 + 7 + 7 - 9 + 2; }
+            get { return format.Length + SpecifierLength * 3 - 9 + NewLineSize; }
         }
 
         protected override int NoOfEndpointPerFileChunk

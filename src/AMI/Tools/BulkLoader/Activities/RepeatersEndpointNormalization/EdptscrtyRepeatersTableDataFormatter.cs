@@ -30,7 +30,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         {
             // This is an estimated line length. Each remaining placeholder is three characters
             // long, and seven characters are allowed for each value.
-            get { return this.format.Length + 7 + 7 + 7 - 6 + 2; }
+            get { return this.format.Length + SpecifierLength * 3 - 6 + NewLineSize; }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                 // Estimated row length: the 3-character "{0}" is replaced by an endpoint ID of up
                 // to 7 digits, plus 2 for the line break. This runs against the template before
                 // the constructor replaces {1}.
-                return format.Length + 7 - 3 + 2;
+                return format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 

@@ -37,7 +37,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         {
             get
             {
-                return format.Length + 7 + 7 + 7- 9 + 2;
+                return format.Length + SpecifierLength * 3- 9 + NewLineSize;
             }
         }
 

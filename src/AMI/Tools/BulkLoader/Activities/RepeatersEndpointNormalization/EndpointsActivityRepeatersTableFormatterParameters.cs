@@ -31,7 +31,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             get; 
             set; 
         }
-        public int MaximunCollectorID 
+        public int MaximumCollectorID 
         { 
             get; 
             set; 

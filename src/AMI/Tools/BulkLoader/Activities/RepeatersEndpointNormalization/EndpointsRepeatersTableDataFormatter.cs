@@ -35,7 +35,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         {
             get
             {
-                return format.Length + 32 - 12 + 2;
+                return format.Length + 32 - 12 + NewLineSize;
             }
         }
 
@@ -66,7 +66,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             // type leaves this null and the next line throws.
             ActivitySpecificParameters = parameters as EndpointsActivityRepeatersTableFormatterParameters;
             
-            TotalCollectors = ActivitySpecificParameters.MaximunCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
+            TotalCollectors = ActivitySpecificParameters.MaximumCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
 
             // The argument order maps template slots to re-emitted placeholders. Passing "{1}" at
             // index 5 makes template {5} the per-row IPv6 slot.

@@ -41,7 +41,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         {
             get
             {
-                return format.Length + 7 + 7 + 7 + 7 + 7 + 7 - 18 + 2;
+                return format.Length + SpecifierLength * 6 - 18 + NewLineSize;
             }
         }
 
@@ -72,14 +72,14 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             TableFormatterParameters parameters) : 
             base(parameters)
         {
-            EventLogRepeatersTableFormatterParameters derived = parameters as EventLogRepeatersTableFormatterParameters;
+            EventLogRepeatersTableFormatterParameters eventLogParameters = parameters as EventLogRepeatersTableFormatterParameters;
 
             // Row IDs start after MaxEventID, so with MaxEventID 500 the first endpoint gets 501
             // and 502.
-            CurrentEventID = derived.MaxEventID;
+            CurrentEventID = eventLogParameters.MaxEventID;
 
             // Re-emitting {0} to {2} keeps the per-row slots; only the time is fixed here.
-            format = string.Format(format, "{0}", "{1}", "{2}", derived.ActivityDateTime.ToString(parameters.DateTimeFormat));
+            format = string.Format(format, "{0}", "{1}", "{2}", eventLogParameters.ActivityDateTime.ToString(parameters.DateTimeFormat));
         }
 
         #endregion 

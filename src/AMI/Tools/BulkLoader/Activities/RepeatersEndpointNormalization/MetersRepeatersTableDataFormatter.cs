@@ -34,7 +34,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
 			{
                 // Three variable slots of 3 characters each become values of up to 7 characters,
                 // plus 2 for the line break.
-                return format.Length + 7 + 7 + 7 - 9 + 2;
+                return format.Length + SpecifierLength * 3 - 9 + NewLineSize;
 			}
 		}
 
@@ -65,11 +65,11 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             // Overrides the base buffer size for this table.
             BufferSize = 800; 
 
-			MetersRepeatersTableFormatterParameters derived = parameters as MetersRepeatersTableFormatterParameters;
+			MetersRepeatersTableFormatterParameters meterParameters = parameters as MetersRepeatersTableFormatterParameters;
 
 			// The template's {3} becomes {1} for the serial number. The date uses only the Date
 			// part of ActivityDateTime, so the time of day reads as midnight.
-			format = string.Format(format, "{0}", parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), derived.ServiceLocationID, "{1}");
+			format = string.Format(format, "{0}", parameters.ActivityDateTime.Date.ToString(parameters.DateTimeFormat), meterParameters.ServiceLocationID, "{1}");
 		}
 
 		#endregion 

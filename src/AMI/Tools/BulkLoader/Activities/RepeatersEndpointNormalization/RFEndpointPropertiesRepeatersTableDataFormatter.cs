@@ -26,7 +26,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
         {
             get
             {
-                return format.Length + 7 - 3 + 2;
+                return format.Length + SpecifierLength - 3 + NewLineSize;
             }
         }
 
@@ -53,16 +53,16 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
             TableFormatterParameters parameters) : 
             base(parameters)
         {
-            // The parameters must be the RF-properties subtype; otherwise derived is null and the
+            // The parameters must be the RF-properties subtype; otherwise rfEndpointParameters is null and the
             // format call throws.
-            RFEndpointPropertiesActivityRepeatersTableFormatterParameters derived = parameters as RFEndpointPropertiesActivityRepeatersTableFormatterParameters;
+            RFEndpointPropertiesActivityRepeatersTableFormatterParameters rfEndpointParameters = parameters as RFEndpointPropertiesActivityRepeatersTableFormatterParameters;
 
             format = string.Format(
                 format, 
                 "{0}", 
-                derived.MeterModelID, 
-                derived.ActivityDateTime.ToString(parameters.DateTimeFormat),
-                derived.DcwVersion);
+                rfEndpointParameters.MeterModelID, 
+                rfEndpointParameters.ActivityDateTime.ToString(parameters.DateTimeFormat),
+                rfEndpointParameters.DcwVersion);
         }
 
         #endregion 

@@ -136,7 +136,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                 // The error is appended to ProgressTracker.txt in the output folder before it is
                 // rethrown, so the message and stack trace stay on disk even if the caller only
                 // shows the wrapped exception.
-                textWriter.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, e.Message.ToString(), e.StackTrace.ToString()));
+                textWriter.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, e.Message, e.StackTrace));
                 textWriter.WriteLine();
                 textWriter.Close();
                 // The original exception is kept as the inner exception, so its details survive
@@ -287,7 +287,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                         HWModelID = this.Parameters.HWModelID,
                         IPAddress = this.Parameters.IPAddress,
                         MinimumCollectorID = this.Parameters.MinimumCollectorID,
-                        MaximunCollectorID = this.Parameters.MaximumCollectorID,
+                        MaximumCollectorID = this.Parameters.MaximumCollectorID,
                         EndpointTypeID = this.Parameters.EndpointTypeID,
                         StartingSerialNumber = this.Parameters.StartingSerialNumber,
                     };
@@ -320,7 +320,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                         HWModelID = this.Parameters.HWModelID,
                         IPAddress = this.Parameters.IPAddress,
                         MinimumCollectorID = this.Parameters.MinimumCollectorID,
-                        MaximunCollectorID = this.Parameters.MaximumCollectorID,
+                        MaximumCollectorID = this.Parameters.MaximumCollectorID,
                         EndpointTypeID = this.Parameters.EndpointTypeID,
                         StartingSerialNumber = this.Parameters.StartingSerialNumber,
                     };
@@ -348,7 +348,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                     HWModelID = this.Parameters.HWModelID,
                     IPAddress = this.Parameters.IPAddress,
                     MinimumCollectorID = this.Parameters.MinimumCollectorID,
-                    MaximunCollectorID = this.Parameters.MaximumCollectorID,
+                    MaximumCollectorID = this.Parameters.MaximumCollectorID,
                     EndpointTypeID = this.Parameters.EndpointTypeID,
                     StartingSerialNumber = this.Parameters.StartingSerialNumber,
                 };

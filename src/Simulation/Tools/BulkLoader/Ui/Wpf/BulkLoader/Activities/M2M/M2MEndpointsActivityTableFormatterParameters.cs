@@ -15,7 +15,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         /// <summary>
         /// Maximum Collectors ID needed
         /// </summary>
-        public int MaximunCollectorID { get; set; }
+        public int MaximumCollectorID { get; set; }
 
         /// <summary>
         /// Gets or sets the loader connection string.

@@ -166,7 +166,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                         EndpointsCount = Parameters.EndpointsCount - running,
                         FolderPath = Parameters.FolderPath,
                         MinimumCollectorID = Parameters.MinimumCollectorID,
-                        MaximunCollectorID = Parameters.MaximumCollectorID,
+                        MaximumCollectorID = Parameters.MaximumCollectorID,
                         SPUSimAddress = Parameters.SPUSimAddress,
                         DvcPrtclMapId =Parameters.DvcPrtclMapId,  
                         StartingSerialNumber = Parameters.StartingSerialNumber
@@ -191,7 +191,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                     EndpointsCount = Parameters.EndpointsCount,
                     FolderPath = Parameters.FolderPath,
                     MinimumCollectorID = Parameters.MinimumCollectorID,
-                    MaximunCollectorID = Parameters.MaximumCollectorID,
+                    MaximumCollectorID = Parameters.MaximumCollectorID,
                     SPUSimAddress = Parameters.SPUSimAddress,
                     DvcPrtclMapId =Parameters.DvcPrtclMapId,  
                     StartingSerialNumber = Parameters.StartingSerialNumber

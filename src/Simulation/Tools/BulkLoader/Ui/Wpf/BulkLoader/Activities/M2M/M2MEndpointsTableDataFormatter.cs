@@ -31,7 +31,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             this.SPUSimIpAddressProperty = ActivitySpecificParameters.SPUSimAddress; 
             // The range is inclusive. A maximum below the minimum makes this zero or negative, and
             // a zero count makes the modulo in GetEndpointRecord throw DivideByZeroException.
-            this.TotalCollectors = ActivitySpecificParameters.MaximunCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
+            this.TotalCollectors = ActivitySpecificParameters.MaximumCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
         }
 
         /// <summary>

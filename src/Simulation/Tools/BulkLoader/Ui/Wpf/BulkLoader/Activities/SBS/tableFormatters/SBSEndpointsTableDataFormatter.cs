@@ -6,7 +6,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
     public class SBSEndpointsActivityTableFormatterParameters : TableFormatterParameters
     {
         public int MinimumCollectorID { get; set; }
-        public int MaximunCollectorID { get; set; }
+        public int MaximumCollectorID { get; set; }
         public string LoaderConnectionString { get; set; }
 
         public int EndpointTypeID { get; set; }
@@ -32,7 +32,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
             // placeholders are renumbered so that {4} is the MAC address and {5} is the map ID.
             format = string.Format(format, "{0}", "{1}", "{2}", "{3}", EndpointTypeIdProperty, "{4}", "{5}");
             // This counts collectors inclusively. For example, IDs 10..19 give 10.
-            TotalCollectors = ActivitySpecificParameters.MaximunCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
+            TotalCollectors = ActivitySpecificParameters.MaximumCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
         }
 
         protected override int NoOfEndpointPerFileChunk => 1000_000;
