@@ -131,7 +131,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation
 
                 // The original exception is kept as InnerException, so callers can still reach the
                 // real cause after the generic abort message.
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), e);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", e);
             }
 
             // True is only reached when no step threw. Any failure ends in an exception, never in

@@ -84,7 +84,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.FanDevicesNormailzation
                 tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 tw.WriteLine();
                 tw.Close();
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
             return true;
         }

@@ -141,7 +141,7 @@ namespace PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalizatio
                 textWriter.Close();
                 // The original exception is kept as the inner exception, so its details survive
                 // the wrapping.
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), e);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", e);
             }
 
             return true;

@@ -21,7 +21,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf
 
         void App_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
-            string restoreDB = string.Format("Please use the Delete Scripts at 'Storage Location' to restore your database");
+            string restoreDB = "Please use the Delete Scripts at 'Storage Location' to restore your database";
             // The handler leaves e.Handled false, so WPF still treats the exception as unhandled
             // after the message is shown.
             MessageBox.Show(e.Exception.Message + "  " + restoreDB);

@@ -65,7 +65,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
                 writer.Write(String.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
                 writer.WriteLine();
                 writer.Close();
-                throw new Exception(String.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
             return true;
         }        

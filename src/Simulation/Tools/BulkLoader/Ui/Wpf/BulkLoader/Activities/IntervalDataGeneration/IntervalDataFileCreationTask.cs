@@ -182,7 +182,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 progresslog.WriteLine();
                 progresslog.Close();
 
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
 
             }
             return true;

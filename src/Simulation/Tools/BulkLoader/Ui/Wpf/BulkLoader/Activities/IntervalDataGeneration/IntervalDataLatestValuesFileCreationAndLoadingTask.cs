@@ -78,7 +78,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             {
                 // Any failure in generation or loading ends here with the inner exception kept,
                 // and Execute never returns false.
-                throw new System.Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);
+                throw new System.Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
 
 

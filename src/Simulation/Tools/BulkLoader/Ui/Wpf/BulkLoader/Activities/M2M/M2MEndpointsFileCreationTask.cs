@@ -115,7 +115,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                 }
                 // The wrapped exception keeps the original as its inner exception, so callers see
                 // one abort message with the cause attached.
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), error);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", error);
             }
 
             return true;

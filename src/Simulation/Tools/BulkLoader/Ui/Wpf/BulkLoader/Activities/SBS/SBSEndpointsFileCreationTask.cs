@@ -93,7 +93,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
                 writer.Close();
 
                 // The original exception is kept as the inner exception.
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!") , ex);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!" , ex);
             }
             
 

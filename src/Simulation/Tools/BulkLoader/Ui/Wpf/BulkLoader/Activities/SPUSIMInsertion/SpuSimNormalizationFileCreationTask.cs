@@ -172,7 +172,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
                 _testData.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
                 _testData.WriteLine();
                 _testData.Close();
-                throw new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!"), ex);
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
             return true;
         }
