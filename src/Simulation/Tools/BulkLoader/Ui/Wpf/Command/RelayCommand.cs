@@ -6,11 +6,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command
     /// <summary>
     /// A command where the action and the condition of its invocation as interpreted at run-time.
     /// </summary>
-    internal class RelayCommand<T> : ICommand
+    internal class RelayCommand : ICommand
     {
         #region Private Declarations
-        private readonly Action<T> _execute = null;
-        private readonly Predicate<T> _canExecute = null;
+        private readonly Action _execute;
+        private readonly Func<bool> _canExecute;
         #endregion
 
         #region Constructors
@@ -18,16 +18,17 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command
         /// Initializes an instance of RelayCommand.
         /// </summary>
         /// <param name="execute">Method indicating autonomous execution logic.</param>
-        public RelayCommand(Action<T> execute) : this(execute, null) { }
+        public RelayCommand(Action execute) : this(execute, null)
+        {
+        }
 
         /// <summary>
         /// Initializes an instance of RelayCommand.
         /// </summary>
         /// <param name="execute">Logic to execute when invoked.</param>
         /// <param name="canExecute">Gets whether the command can be executed.</param>
-        public RelayCommand(Action<T> execute, Predicate<T> canExecute)
+        public RelayCommand(Action execute, Func<bool> canExecute)
         {
-            // The execute delegate is required, while canExecute is optional.
             if (execute == null)
                 throw new ArgumentNullException(nameof(execute));
             _execute = execute;
@@ -45,9 +46,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command
         [System.Diagnostics.DebuggerStepThrough]
         public bool CanExecute(object parameter)
         {
-            // With no predicate, the command is always enabled. A null parameter cast to a value
-            // type T throws.
-            return _canExecute == null || _canExecute((T)parameter);
+            // With no predicate, the command is always enabled.
+            return _canExecute == null || _canExecute();
         }
 
         /// <summary>
@@ -55,20 +55,21 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command
         /// </summary>
         public event EventHandler CanExecuteChanged
         {
-            // Handlers are attached to CommandManager.RequerySuggested only when a predicate
-            // exists. Without one, the enabled state never changes, so there is nothing to
-            // re-query.
             add
             {
+                // This subscribes only when a predicate exists, because a command that is always
+                // enabled never needs re-evaluation.
                 if (_canExecute != null)
                 {
                     CommandManager.RequerySuggested += value;
                 }
+
             }
             remove
             {
                 if (_canExecute != null)
                 {
+                    // This mirrors the add accessor, so unsubscribing matches subscribing.
                     CommandManager.RequerySuggested -= value;
                 }
             }
@@ -79,8 +80,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Command
         /// </summary>
         public void Execute(object parameter)
         {
-            // The parameter goes through the same cast as in CanExecute.
-            _execute((T)parameter);
+            _execute();
         }
         #endregion ICommand Member
     }
