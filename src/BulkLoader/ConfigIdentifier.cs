@@ -150,7 +150,7 @@ namespace BulkLoader
         /// </summary>
         public static int InsServiceLocation(string branchCode)
         {
-            return SpuSimQueries.InsBulkLoaderSeviceLocation(dbkeyCC, branchCode);
+            return SpuSimQueries.InsBulkLoaderServiceLocation(dbkeyCC, branchCode);
         }
 
         #endregion

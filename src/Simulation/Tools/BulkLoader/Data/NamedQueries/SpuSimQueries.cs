@@ -85,7 +85,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Data.NamedQueries
         /// <summary>
         /// Adds a service location for the branch and returns the number of rows inserted.
         /// </summary>
-        public static int InsBulkLoaderSeviceLocation(string dbKey, string branchCode)
+        public static int InsBulkLoaderServiceLocation(string dbKey, string branchCode)
         {
             return Execute(dbKey, "INSERT INTO servicelocation (servicelocationid, branchcode) SELECT COALESCE(MAX(servicelocationid), 0) + 1, :branchcode FROM servicelocation", "branchcode", branchCode);
         }

@@ -45,7 +45,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader
         /// <summary>
         /// Backing field for DLMSConfigurations. It stays null until a caller assigns a table.
         /// </summary>
-        private DataTable dataTable;
+        private DataTable dlmsConfigurations;
         private int maxDLMSMeterConfigId;
         private int maxKeyId;
         private int maxKekKeyId;
@@ -128,7 +128,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader
         /// Exposed under a different name from its backing field. It is null unless a caller sets
         /// it.
         /// </summary>
-        public DataTable DLMSConfigurations { get => dataTable; set => dataTable = value; }
+        public DataTable DLMSConfigurations { get => dlmsConfigurations; set => dlmsConfigurations = value; }
         public int MaxDLMSMeterConfigId { get => maxDLMSMeterConfigId; set => maxDLMSMeterConfigId = value; }
         public int MaxKeyId { get => maxKeyId; set => maxKeyId = value; }
         public int MaxKekKeyId { get => maxKekKeyId; set => maxKekKeyId = value; }

@@ -36,8 +36,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Helper
             var tempArray = BitConverter.GetBytes(serialNumberUint).Reverse().ToArray();
             Array.Copy(tempArray, 0, bytes, 8, 8);
             var ipAdd = new IPAddress(bytes);
-            var iPAddressValue = ipAdd.ToString();
-            return iPAddressValue;
+            return ipAdd.ToString();
         }
 
         /// <summary>
@@ -49,8 +48,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Helper
             var prefixBytes = IPAddress.Parse(ipAddress).GetAddressBytes().Take(8).ToArray();
             // The bytes are reversed so the big-endian prefix reads as a numeric UInt64 on a
             // little-endian machine.
-            var resxv1 = prefixBytes.Reverse().ToArray();
-            var prefixBytesVar = BitConverter.ToUInt64(resxv1, 0);
+            var reversedPrefixBytes = prefixBytes.Reverse().ToArray();
+            var prefixBytesVar = BitConverter.ToUInt64(reversedPrefixBytes, 0);
             // Shifting right and then back left clears everything below the top prefixBitSize
             // bits. With a size of 16, 0xFDFD1234... becomes 0xFDFD000000000000.
             prefixBytesVar >>= 64 - prefixBitSize;
@@ -84,8 +83,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.Helper
             subnet += "::";
             var bytes = GetIpAddressClassBytes(subnet, numBits, nodesValue);
             var ipAdd = new IPAddress(bytes);
-            var ipAddval = ipAdd.ToString();
-            return ipAddval;
+            return ipAdd.ToString();
         }
     }
 }

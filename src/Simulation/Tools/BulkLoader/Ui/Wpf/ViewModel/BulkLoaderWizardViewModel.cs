@@ -412,7 +412,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
             catch (Exception ex)
             {
                 var errorMessage = new StringBuilder();
-                errorMessage.Append(ex.Message.ToString());
+                errorMessage.Append(ex.Message);
                 errorMessage.AppendLine();
                 errorMessage.AppendLine();
                 errorMessage.Append("Please use the Delete Scripts created at 'Storage Location' to restore your database");
@@ -663,9 +663,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                     if (userInputs.RepeatersCount > 0)
                     {
                         var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.RepeatersEndpointNormalization.RepeatersInstallationDetails>();
-                        foreach (var dynamicInput in _userInputs.DynamicInputs)
+                        foreach (var userInput in _userInputs.DynamicInputs)
                         {
-                            var userInput = dynamicInput;
                             if (userInput.EndpointType == EndpointType.RF)
                             {
                                 int serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -752,9 +751,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                             UserInputs.RepeatersCount, normalizationParameters.StartingSerialNumber));
 
                         var sbsInstallationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-                        foreach (var dynamicInput in _userInputs.DynamicInputs)
+                        foreach (var userInput in _userInputs.DynamicInputs)
                         {
-                            var userInput = dynamicInput;
                             if (userInput.EndpointType == EndpointType.RF)
                             {
                                 int serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -866,9 +864,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
                         normalizationParameters.ConnectionString = userInputs.DbSettings.GetAppConfigConnectionString();
 
                         var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-                        foreach (var dynamicInput in _userInputs.DynamicInputs)
+                        foreach (var userInput in _userInputs.DynamicInputs)
                         {
-                            var userInput = dynamicInput;
                             if (userInput.EndpointType == EndpointType.Cellular)
                             {
                                 var serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -961,9 +958,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
 
                         // A list of its own, as the first one stays with the HV normalization.
                         installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-                        foreach (var dynamicInput in _userInputs.DynamicInputs)
+                        foreach (var userInput in _userInputs.DynamicInputs)
                         {
-                            var userInput = dynamicInput;
                             if (userInput.EndpointType == EndpointType.Cellular)
                             {
                                 int serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -1012,9 +1008,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
         private IBulkLoaderActivity CCActivityRF(UserInputs userInputs, int serviceLocationID, string dateTimeFormat, string dateFormat, EndpointNormalizationBulkLoaderActivityParameters normalizationParameters)
         {
             var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-            foreach (var dynamicInput in _userInputs.DynamicInputs)
+            foreach (var userInput in _userInputs.DynamicInputs)
             {
-                var userInput = dynamicInput;
                 if (userInput.EndpointType == EndpointType.RF)
                 {
                     int serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -1146,13 +1141,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
             normalizationParameters.ConnectionString = userInputs.DbSettings.GetAppConfigConnectionString();
 
             var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-            foreach (var dynamicInput in _userInputs.DynamicInputs)
+            foreach (var userInput in _userInputs.DynamicInputs)
             {
-                var userInput = dynamicInput;
                 if (userInput.EndpointType == EndpointType.Cellular)
                 {
-                    var userInput1 = userInput;
-                    var serviceLocationId = GetServiceLocation(userInput1.BranchCode);
+                    var serviceLocationId = GetServiceLocation(userInput.BranchCode);
                     installationDetails.Add(new PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails()
                     {
                         InstallDate = userInput.InstallationDate,
@@ -1180,9 +1173,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
         private IBulkLoaderActivity SBSActivity(UserInputs userInputs, string dateTimeFormat, string dateFormat)
         {
             var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-            foreach (var dynamicInput in _userInputs.DynamicInputs)
+            foreach (var userInput in _userInputs.DynamicInputs)
             {
-                var userInput = dynamicInput;
                 if (userInput.EndpointType == EndpointType.RF)
                 {
                     int serviceLocationId = GetServiceLocation(userInput.BranchCode);
@@ -1296,13 +1288,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
             m2MEndpointNormalizationParameters.ConnectionString = userInputs.M2MDbSettings.GetAppConfigConnectionString();
 
             var installationDetails = new List<PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails>();
-            foreach (var dynamicInput in _userInputs.DynamicInputs)
+            foreach (var userInput in _userInputs.DynamicInputs)
             {
-                var userInput = dynamicInput;
                 if (userInput.EndpointType == EndpointType.Cellular)
                 {
-                    var userInput1 = userInput;
-                    var serviceLocationId = GetServiceLocation(userInput1.BranchCode);
+                    var serviceLocationId = GetServiceLocation(userInput.BranchCode);
                     installationDetails.Add( new PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation.InstallationDetails()
                     {
                         InstallDate = userInput.InstallationDate,
@@ -1771,11 +1761,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
 
         private void Activity_ActivityEnd(ActivityEndEventArgs eventArgs)
         {
-            var ActivityEnd = string.Format("Activity - {0} - Completed at {1}", eventArgs.ActivityName, DateTime.Now.ToString());
+            var activityEnd = string.Format("Activity - {0} - Completed at {1}", eventArgs.ActivityName, DateTime.Now.ToString());
             // The progress file is appended to. This handler writes only a blank line, while the
             // start handler writes the text.
             TextWriter tw = new StreamWriter(_userInputs.StorageLocation + "\\ProgressTracker.txt", true);
-            UpdateUi(ActivityEnd);
+            UpdateUi(activityEnd);
             tw.WriteLine();
             tw.Close();
 
@@ -1786,12 +1776,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
         private void Activity_ActivityStart(ActivityStartEventArgs eventArgs)
         {
             
-            var ActivityEnd = string.Format("Activity - {0} - Started at {1}", eventArgs.ActivityName, DateTime.Now.ToString());
+            var activityStart = string.Format("Activity - {0} - Started at {1}", eventArgs.ActivityName, DateTime.Now.ToString());
             // Each start opens and closes the file in append mode, so the log survives a failure
             // part way through.
             TextWriter tw = new StreamWriter( _userInputs.StorageLocation+ "\\ProgressTracker.txt", true);
-            UpdateUi(ActivityEnd);
-            tw.Write(ActivityEnd);
+            UpdateUi(activityStart);
+            tw.Write(activityStart);
             tw.WriteLine();
             tw.Close();
         }

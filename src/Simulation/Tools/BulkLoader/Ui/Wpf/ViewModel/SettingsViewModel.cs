@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities;
@@ -51,7 +50,6 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.ViewModel
         {
             // This array is never filled or awaited. All tests run one after another on the
             // calling thread.
-            Task[] testTasks = new Task[5];
 
             String result;
 

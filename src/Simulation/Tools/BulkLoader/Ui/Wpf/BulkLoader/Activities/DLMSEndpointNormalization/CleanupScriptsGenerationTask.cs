@@ -39,7 +39,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
                 TextWriter tw = new StreamWriter(Parameters.FolderPath + @"\ProgressTracker.txt", true);
 
                 //write a line of text to the file
-                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, e.Message.ToString(), e.StackTrace.ToString()));
+                tw.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, e.Message, e.StackTrace));
                 tw.WriteLine();
                 tw.Close();
             }

@@ -38,10 +38,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
             Parameters.FolderPath = Path.Combine(Parameters.FolderPath, "DLMS");
             // This reads parameters.FolderPath after reassignment. It is the same object as
             // Parameters, so it already ends in the DLMS subfolder.
-            DirectoryInfo ct = new DirectoryInfo (parameters.FolderPath);
-            if (!ct.Exists)
+            DirectoryInfo dir = new DirectoryInfo(parameters.FolderPath);
+            if (!dir.Exists)
             {
-                ct.Create();
+                dir.Create();
             }
 
             // These handlers write to ProgressTracker.txt inside the DLMS subfolder, because

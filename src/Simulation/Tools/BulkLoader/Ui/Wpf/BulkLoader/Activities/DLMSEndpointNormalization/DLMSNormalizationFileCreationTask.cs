@@ -62,7 +62,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
                 // The error is appended to ProgressTracker.txt in the output folder, and the
                 // exception is then rethrown wrapped so the whole activity stops.
                 TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                writer.Write(String.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                writer.Write(String.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 writer.WriteLine();
                 writer.Close();
                 throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using PrireVik.AMI.Tools.BulkLoader;
 using PrireVik.AMI.Tools.BulkLoader.Activities;
-using System.Threading;
 using System.Threading.Tasks;
 using PrireVik.AMI.Tools.BulkLoader.Activities.EndpointNormailzation;
 
@@ -13,47 +12,19 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
     /// Splits the endpoint range into chunks of at most NumberOfEndpointsPerFile, writes one data
     /// file per chunk and bulk-loads each with SQL*Loader, running at most 15 loads at a time.
     /// </summary>
-    public class IntervalDataFileCreationTask : IBulkLoaderActivityTask<FileCreationTaskResult>     {
+    public class IntervalDataFileCreationTask : IBulkLoaderActivityTask<FileCreationTaskResult>
+    {
         #region Events
-        private TaskProgressEventHandler _taskProgress;
-        public event TaskProgressEventHandler TaskProgress
-        {
-            // Lock-free subscribe: retries the combine until no other thread has swapped the
-            // handler in between, so concurrent subscriptions are not lost.
-            add
-            {
-                TaskProgressEventHandler taskProgress = _taskProgress;
-                TaskProgressEventHandler comparand;
-                do
-                {
-                    comparand = taskProgress;
-                    TaskProgressEventHandler value2 = (TaskProgressEventHandler)Delegate.Combine(comparand, value);
-                    taskProgress = Interlocked.CompareExchange(ref _taskProgress, value2, comparand);
-                }
-                while (taskProgress != comparand);
-            }
-            remove
-            {
-                TaskProgressEventHandler taskProgress = _taskProgress;
-                TaskProgressEventHandler comparand;
-                do
-                {
-                    comparand = taskProgress;
-                    TaskProgressEventHandler value2 = (TaskProgressEventHandler)Delegate.Remove(comparand, value);
-                    taskProgress = Interlocked.CompareExchange(ref _taskProgress, value2, comparand);
-                }
-                while (taskProgress != comparand);
-            }
-        }
+        public event TaskProgressEventHandler TaskProgress;
         #endregion Events
-        #region Public Autoemated properties
+        #region Public Automated properties
 
         public IntervalDataGenerationBulkLoaderActivity Activity { get; set; }
 
         public long ExpectedExecutionTime { get { throw new NotSupportedException(); } }
         public string Name { get { return "Sql Loader Interval Data File Generation and Loading"; } }
         public FileCreationTaskResult Results { get; private set; }
-        #endregion Public Autoemated properties
+        #endregion Public Automated properties
 
         #region private properties
 
@@ -77,7 +48,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             this.Parameters = parameters;
             Initialize();
             DefaultActivityDateTime = Parameters.ActivityDateTime;
-            TasksCompleted = (new List<SqlLoaderFileCreationEventArgs>());
+            TasksCompleted = new List<SqlLoaderFileCreationEventArgs>();
         }
         #endregion constructors
 
@@ -89,10 +60,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 // Per-file size is capped by the endpoint count, so 20 endpoints give one file of
                 // 20 rather than dividing by 50. Zero endpoints make this zero and the division
                 // below throws.
-                Int32 fileWithNoOffileStart = (Parameters.EndpointsCount < NumberOfEndpointsPerFile) ? Parameters.EndpointsCount : NumberOfEndpointsPerFile;
+                Int32 endpointsPerFile = (Parameters.EndpointsCount < NumberOfEndpointsPerFile) ? Parameters.EndpointsCount : NumberOfEndpointsPerFile;
 
                 // Ceiling division, e.g. 120 endpoints at 50 per file gives 2 + 1 = 3.
-                Int32 numberOfFiles = (Parameters.EndpointsCount / fileWithNoOffileStart) + (Parameters.EndpointsCount % fileWithNoOffileStart == 0 ? 0 :1);
+                Int32 numberOfFiles = (Parameters.EndpointsCount / endpointsPerFile) + (Parameters.EndpointsCount % endpointsPerFile == 0 ? 0 :1);
 
                 // The chunk list decides what is actually loaded; chunks per installation group
                 // can outnumber this count because each group gets its own leftover file.
@@ -106,35 +77,35 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 Int32 maximumParallelTask = 15;
                 // Builds up to twice the parallel limit up front; each build writes its data file
                 // now, and only the SQL*Loader run is deferred until Start.
-                Int32 maxTaskes = (maximumParallelTask * 2) < chunks.Length ? (maximumParallelTask * 2) : chunks.Length;
+                Int32 maxTasks = (maximumParallelTask * 2) < chunks.Length ? (maximumParallelTask * 2) : chunks.Length;
                 List<Task> tasks = new List<Task>();
 
                 Task task;
                 Int32 i;
 
-                for (i = 0; i < maxTaskes; i++)
+                for (i = 0; i < maxTasks; i++)
                 {
                     task = GenerateDataFileAndLoad(chunks[i]);
 
                     tasks.Add(task);
                 }
 
-                Queue<Task> parkedTaskes = new Queue<Task>(chunks.Length);
+                Queue<Task> parkedTasks = new Queue<Task>(chunks.Length);
                 // Tasks beyond the first 15 are built but not started; they are queued to start as
                 // running ones finish.
                 if (tasks.Count > maximumParallelTask)
                 {
 
-                    for (i = maximumParallelTask; i < maxTaskes; i++)
+                    for (i = maximumParallelTask; i < maxTasks; i++)
                     {
 
-                        parkedTaskes.Enqueue(tasks[i]);
+                        parkedTasks.Enqueue(tasks[i]);
                     }
                 }
 
-                int endTasksingIndex = (tasks.Count > maximumParallelTask) ? maximumParallelTask : tasks.Count;
+                int firstStartedCount = (tasks.Count > maximumParallelTask) ? maximumParallelTask : tasks.Count;
 
-                for (i = 0; i < endTasksingIndex; i++)
+                for (i = 0; i < firstStartedCount; i++)
                 {
                     tasks[i].Start();
                 }
@@ -143,26 +114,26 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
                 // Remaining chunks get their data files written here, while the first loads are
                 // already running, and are queued behind the earlier parked tasks.
-                for (i = maxTaskes; i < chunks.Length; i++)
+                for (i = maxTasks; i < chunks.Length; i++)
                 {
                     task = GenerateDataFileAndLoad(chunks[i]);
 
                     tasks.Add(task);
-                    parkedTaskes.Enqueue(task);
+                    parkedTasks.Enqueue(task);
                 }
 
                 Int32 index;
                 // Each finished task frees one slot for one parked task, keeping at most 15 loads
                 // running. Removing by the WaitAny index keeps the list in step with the array
                 // passed to WaitAny; a finished task that failed is rethrown first.
-                while (parkedTaskes.Count > 0)
+                while (parkedTasks.Count > 0)
                 {
                     index = Task.WaitAny(tasks.ToArray());
                     tasks[index].Wait();
                     tasks.RemoveAt(index);
 
 
-                    parkedTaskes.Dequeue().Start();
+                    parkedTasks.Dequeue().Start();
 
                 }
 
@@ -178,7 +149,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 // rethrowing, so the error is kept even if the caller only shows the wrapper
                 // message.
                 TextWriter progresslog = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                progresslog.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                progresslog.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 progresslog.WriteLine();
                 progresslog.Close();
 
@@ -217,7 +188,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
             SqlLoaderTask sqlLoadertask = new SqlLoaderTask(sqlLoaderParams);
             
-            Task task = new Task(sqlLoadertask.Execute1);
+            Task task = new Task(sqlLoadertask.Execute);
             return task;
 
         }
@@ -231,11 +202,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             TasksCompleted = new List<SqlLoaderFileCreationEventArgs>();
             TasksCompleted.Add(eventArgs);
 
-            if (_taskProgress != null)
+            if (TaskProgress != null)
             {
 
 
-                _taskProgress(new TaskProgessEventArgs { TaskName = Name, ProgressMessage = eventArgs.FileGenerated });
+                TaskProgress(new TaskProgessEventArgs { TaskName = Name, ProgressMessage = eventArgs.FileGenerated });
             }
         }
 
@@ -250,7 +221,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             Int32 tasksProcessed = 0;
 
 
-            Int32 actualFileWithNoOffile = taskParams.EndpointsCount < NumberOfEndpointsPerFile ? taskParams.EndpointsCount : NumberOfEndpointsPerFile;
+            Int32 endpointsPerFile = taskParams.EndpointsCount < NumberOfEndpointsPerFile ? taskParams.EndpointsCount : NumberOfEndpointsPerFile;
 
             List<IntervalDataFileCreationChunk> intervalDataFileCreateTask = new List<IntervalDataFileCreationChunk>(); 
 
@@ -284,14 +255,14 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                             installedNoOfDays = (Int32)(taskParams.ActivityParameters.ActivityDateTime.Date.Subtract(installDataDateToLoadFor).TotalDays) + 1;
                         }
 
-                        Int32 numberOffiles = installationDetail.EndpointsCount / actualFileWithNoOffile;
+                        Int32 numberOffiles = installationDetail.EndpointsCount / endpointsPerFile;
 
                         for (Int32 i = 0; i < numberOffiles; i++)
                         {
-                            var taskParamsIndi = new IntervalDataFileCreationChunk
+                            var chunk = new IntervalDataFileCreationChunk
                             {
                                 StartingEndpointID = startingEndpoint,
-                                EndpointsCount = actualFileWithNoOffile,
+                                EndpointsCount = endpointsPerFile,
                                 InstallationDate = installationDetail.InstallDate,
                                 DataStartDate = installDataDateToLoadFor,
                                 NoOfDays = installedNoOfDays,
@@ -302,16 +273,16 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
 
 
-                            intervalDataFileCreateTask.Add(taskParamsIndi);
+                            intervalDataFileCreateTask.Add(chunk);
 
-                            startingEndpoint += actualFileWithNoOffile;
-                            tasksProcessed += actualFileWithNoOffile;
+                            startingEndpoint += endpointsPerFile;
+                            tasksProcessed += endpointsPerFile;
                         }
-                        int leftOver = installationDetail.EndpointsCount % actualFileWithNoOffile;
+                        int leftOver = installationDetail.EndpointsCount % endpointsPerFile;
 
                         if (leftOver > 0)
                         {
-                            var taskParamsIndi = new IntervalDataFileCreationChunk
+                            var chunk = new IntervalDataFileCreationChunk
                             {
 
                                 StartingEndpointID = startingEndpoint,
@@ -325,7 +296,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
 
 
-                            intervalDataFileCreateTask.Add(taskParamsIndi);
+                            intervalDataFileCreateTask.Add(chunk);
 
                             startingEndpoint += leftOver;
                             tasksProcessed += leftOver;
@@ -343,12 +314,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 var installationDate = taskParams.ActivityParameters.ActivityDateTime.AddDays((-1 * taskParams.ActivityParameters.NoOfDaysForLPData.Value) + 1);
 
                 // Only whole chunks here; the remainder becomes one smaller chunk below.
-                for (int i = tasksProcessed; i + actualFileWithNoOffile <= taskParams.EndpointsCount; i += actualFileWithNoOffile)
+                for (int i = tasksProcessed; i + endpointsPerFile <= taskParams.EndpointsCount; i += endpointsPerFile)
                 {
-                    var taskParamsIndi = new IntervalDataFileCreationChunk
+                    var chunk = new IntervalDataFileCreationChunk
                     {
                         StartingEndpointID = startingEndpoint,
-                        EndpointsCount = actualFileWithNoOffile,
+                        EndpointsCount = endpointsPerFile,
                         InstallationDate = installationDate,
                         DataStartDate = installationDate,
                         NoOfDays = taskParams.ActivityParameters.NoOfDaysForLPData.Value,
@@ -356,17 +327,17 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                     };
 
 
-                    intervalDataFileCreateTask.Add(taskParamsIndi);
+                    intervalDataFileCreateTask.Add(chunk);
 
-                    startingEndpoint += actualFileWithNoOffile;
-                    tasksProcessed += actualFileWithNoOffile;
+                    startingEndpoint += endpointsPerFile;
+                    tasksProcessed += endpointsPerFile;
                 }
 
-                int leftOver = less % actualFileWithNoOffile;
+                int leftOver = less % endpointsPerFile;
 
                 if (leftOver > 0)
                 {
-                    var taskParamsIndi = new IntervalDataFileCreationChunk
+                    var chunk = new IntervalDataFileCreationChunk
                     {
 
                         StartingEndpointID = startingEndpoint,
@@ -377,7 +348,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                         ActivityParameters = Parameters
                     };
 
-                    intervalDataFileCreateTask.Add(taskParamsIndi);
+                    intervalDataFileCreateTask.Add(chunk);
                 }
             }
             
@@ -390,7 +361,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             FileCreationTaskResult results = null;
             IntervalDataTableDataFormatter formatter = null;
 
-            IntervalDataTableFormatterParameters intervaldaataParams = new IntervalDataTableFormatterParameters
+            IntervalDataTableFormatterParameters intervalDataParams = new IntervalDataTableFormatterParameters
             {
 
                 ActivityDateTime = taskParams.ActivityParameters.ActivityDateTime,
@@ -421,7 +392,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
             };
 
-            formatter = new IntervalDataTableDataFormatter(intervaldaataParams);
+            formatter = new IntervalDataTableDataFormatter(intervalDataParams);
 
 
             formatter.SqlLoaderFileCreation += new TableDataFormatter.SqlLoaderFileCreationEventHandler(ProgressTracker);

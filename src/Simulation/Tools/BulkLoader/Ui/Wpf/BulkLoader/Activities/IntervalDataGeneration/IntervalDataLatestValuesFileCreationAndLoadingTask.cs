@@ -121,7 +121,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                     else
                     {
                         startDate = installationAndEndpointDetails.InstallDate.Date;
-                        noOfDays = (int)(Parameters.ActivityDateTime.Date.Date.Subtract(startDate).TotalDays) + 1;
+                        noOfDays = (int)(Parameters.ActivityDateTime.Date.Subtract(startDate).TotalDays) + 1;
                     }
 
 
@@ -235,7 +235,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
 
             //Use the args to load data.
             string processSqlLoader = "SQLLDR.exe";
-            SqlLoaderFileCreationEventArgs taskOverChecking = null;
+            SqlLoaderFileCreationEventArgs currentFile = null;
             string taskCmdArgs = null;
 
             try
@@ -244,7 +244,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                 {
                     taskCmdArgs = cmdArgs[i];
                     // Same index as cmdArgs, so the progress message names the file just loaded.
-                    taskOverChecking = Activity.FilesToBeLoaded[i];
+                    currentFile = Activity.FilesToBeLoaded[i];
 
                     var process = new Process
                     {
@@ -275,13 +275,13 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
                         TaskProgress(new TaskProgessEventArgs
                         {
                             TaskName = this.Name,
-                            ProgressMessage = string.Format("Data File - '{0}' loaded into Table '{1}'", taskOverChecking.FileGenerated, taskOverChecking.TargetTable)
+                            ProgressMessage = string.Format("Data File - '{0}' loaded into Table '{1}'", currentFile.FileGenerated, currentFile.TargetTable)
                         });
                 }
             }
             catch (System.Exception ex)
             {
-                throw new System.Exception(string.Format("Error in loading the data into table '{0}' from file '{1}'; Loading Activity Aborted !!", taskOverChecking.TargetTable, taskOverChecking.FileGenerated), ex);
+                throw new System.Exception(string.Format("Error in loading the data into table '{0}' from file '{1}'; Loading Activity Aborted !!", currentFile.TargetTable, currentFile.FileGenerated), ex);
             }
 
             // Cleanup removes only the subfolders of FolderPath, with all their contents. Files

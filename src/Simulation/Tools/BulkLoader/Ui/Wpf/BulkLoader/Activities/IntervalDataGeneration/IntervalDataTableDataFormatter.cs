@@ -386,9 +386,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         {
             int consumptionVariants = ConsumptionVariants.Length;
 
-            StringBuilder sb = new StringBuilder();
-
-            sb = Generate(endpointID, TaskSpecificParameters.InstallationDate, TaskSpecificParameters.DataStartDate, TaskSpecificParameters.IntervalLength,
+            StringBuilder sb = Generate(endpointID, TaskSpecificParameters.InstallationDate, TaskSpecificParameters.DataStartDate, TaskSpecificParameters.IntervalLength,
                           GetProfilesAndDailyConsumptionChoiceForEndPoint(endpointID, TaskSpecificParameters.NoOfDaysForLPData.Value, consumptionVariants));
 
             return sb.ToString();

@@ -19,7 +19,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         {
             // Estimated record length: the format length, plus 7 characters for each of three
             // substituted values, minus 9, plus 2.
-            get { return format.Length + 7 + 7 + 7 - 9 + 2; }
+            get { return format.Length + SpecifierLength * 3 - 9 + NewLineSize; }
         }
 
         protected override string TableName
@@ -50,8 +50,6 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// </summary>
         protected override string GetEndpointRecord(int endpointID, int serialNumber)
         {
-            var record = new StringBuilder();
-
             var intervalDateTime = ActivitySpecificParameters.ActivityDateTime.AddDays(1);
             // Counts days from the install date to the day after ActivityDateTime, truncated to
             // whole days.
@@ -61,7 +59,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
             var totalNoOfIntervals = actualNoOfDays * (1440 / ActivitySpecificParameters.IntervalLength);
 
             // Both timestamps are 30 minutes before intervalDateTime.
-            record = new StringBuilder(string.Format(format, endpointID,
+            var record = new StringBuilder(string.Format(format, endpointID,
                                                                   intervalDateTime.ToUniversalTime().AddMinutes(-30).ToString(ActivitySpecificParameters.DateTimeFormat),
                                                                   intervalDateTime.AddMinutes(-30).ToString(ActivitySpecificParameters.DateTimeFormat),
                                                                   totalNoOfIntervals,
@@ -79,8 +77,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         {
             int max = ActivitySpecificParameters.MaxDailyConsumption - ActivitySpecificParameters.MinDailyConsumption;
             int rangeSize = max + 1;
-            int loadConsumpteionProfileRange = ActivitySpecificParameters.NoOfLoadConsumptionProfile * rangeSize;
-            int modValueForProfile = endpointID % loadConsumpteionProfileRange % rangeSize;
+            int loadConsumptionProfileRange = ActivitySpecificParameters.NoOfLoadConsumptionProfile * rangeSize;
+            int modValueForProfile = endpointID % loadConsumptionProfileRange % rangeSize;
             int dailyConsumptionValue = modValueForProfile + ActivitySpecificParameters.MinDailyConsumption;
             return dailyConsumptionValue;
         }

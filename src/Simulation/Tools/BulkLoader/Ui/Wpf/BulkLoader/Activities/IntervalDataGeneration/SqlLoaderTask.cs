@@ -18,7 +18,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.Inte
         /// <summary>
         /// Runs the load and waits for it.
         /// </summary>
-        public void Execute1()
+        public void Execute()
         {
             string arguments = string.Format("userid={0}/\"{1}\"@{2}/{3} control=\"{4}\" data=\"{5}\" log=\"{6}\"",
                 Parameters.DatabaseSchemaName, Parameters.Password, Parameters.HostName, Parameters.ServiceName,

@@ -81,10 +81,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
                 // log keeps the original message and stack trace while the caller still sees a
                 // failure.
                 TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", this.Name, ex.Message, ex.StackTrace));
                 writer.WriteLine();
                 writer.Close();
-                throw(new Exception(string.Format("Error in generating data file for tables; Loading Activity Aborted !!" ), ex));
+                throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
 
             return true;
@@ -96,7 +96,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
         /// </summary>
         private void O0_GenerateKeysTableData()
         {
-            TableDataFormatter p0 = null;
+            TableDataFormatter formatter = null;
             
             var tableFormatterParameters = new KeysTableFormatterParameters()
             {
@@ -112,14 +112,14 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
                 StartingSerialNumber = Parameters.StartingSerialNumber
             };
             
-            p0 = new KeysTableDataFormatter(tableFormatterParameters);
+            formatter = new KeysTableDataFormatter(tableFormatterParameters);
             
-            p0.SqlLoaderFileCreation += ProgressTracker;
-            p0.GenerateLoaderFiles();
+            formatter.SqlLoaderFileCreation += ProgressTracker;
+            formatter.GenerateLoaderFiles();
         }
         private void O1_GenerateKeyDrvtnKeysTableData()
         {
-            TableDataFormatter p0 = null;
+            TableDataFormatter formatter = null;
 
             var tableFormatterParameters = new KeyDrvtnKeysTableFormatterParameters()
             {
@@ -135,10 +135,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
                 StartingSerialNumber = Parameters.StartingSerialNumber
             };
 
-            p0 = new KeyDrvtnKeysTableDataFormatter(tableFormatterParameters);
+            formatter = new KeyDrvtnKeysTableDataFormatter(tableFormatterParameters);
 
-            p0.SqlLoaderFileCreation += ProgressTracker;
-            p0.GenerateLoaderFiles();
+            formatter.SqlLoaderFileCreation += ProgressTracker;
+            formatter.GenerateLoaderFiles();
         }
     }
 }

@@ -35,12 +35,12 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
             
             endpointNormalizationSqlLoaderTask.Activity = this;
 
-            M2MDatabaseUpdateTaskParameters m2mDatabaseUpdataTaskParameters = new M2MDatabaseUpdateTaskParameters
+            M2MDatabaseUpdateTaskParameters m2mDatabaseUpdateTaskParameters = new M2MDatabaseUpdateTaskParameters
             {
                 CollectorCount = Parameters.MaximumCollectorID - Parameters.MinimumCollectorID + 1,
                 MeterCount = Parameters.EndpointsCount
             };
-            M2MDatabaseUpdateTask endpointScriptDatabaseUpdateTask = new M2MDatabaseUpdateTask(parameters.ConnectionString, m2mDatabaseUpdataTaskParameters);
+            M2MDatabaseUpdateTask endpointScriptDatabaseUpdateTask = new M2MDatabaseUpdateTask(parameters.ConnectionString, m2mDatabaseUpdateTaskParameters);
             endpointScriptDatabaseUpdateTask.TaskProgress += endpointNormalizationFileCreationTask_TaskProgress;
             
             

@@ -106,7 +106,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                 try
                 {
                     using TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                    writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, error.Message.ToString(), error.StackTrace.ToString()));
+                    writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, error.Message, error.StackTrace));
                     writer.WriteLine();
                     writer.Close();
                 }
@@ -313,7 +313,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         private void O3_GenerateEDPTNTWRKSTATSTableData()
         {
             ////Insert into EDPTNTWRKSTATS 
-            TableDataFormatter edPTNtWrkStatsTable = null;
+            TableDataFormatter edptNtwrkStatsTable = null;
             if (Parameters.InstallationDetails != null)
             {
                 int currentID = Parameters.StartingEndPointID;
@@ -335,9 +335,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                         StartingSerialNumber = Parameters.StartingSerialNumber
                     };
 
-                    edPTNtWrkStatsTable = new tableFormatters.M2MEdptntwrkstatsTableDataFormatter(parameters);
-                    edPTNtWrkStatsTable.SqlLoaderFileCreation += this.ProgressTracker;
-                    edPTNtWrkStatsTable.GenerateLoaderFiles();
+                    edptNtwrkStatsTable = new tableFormatters.M2MEdptntwrkstatsTableDataFormatter(parameters);
+                    edptNtwrkStatsTable.SqlLoaderFileCreation += this.ProgressTracker;
+                    edptNtwrkStatsTable.GenerateLoaderFiles();
                 }
             }
             else
@@ -354,9 +354,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                     StartingSerialNumber = Parameters.StartingSerialNumber
                 };
 
-                edPTNtWrkStatsTable = new tableFormatters.M2MEdptntwrkstatsTableDataFormatter(parameters);
-                edPTNtWrkStatsTable.SqlLoaderFileCreation += this.ProgressTracker;
-                edPTNtWrkStatsTable.GenerateLoaderFiles();
+                edptNtwrkStatsTable = new tableFormatters.M2MEdptntwrkstatsTableDataFormatter(parameters);
+                edptNtwrkStatsTable.SqlLoaderFileCreation += this.ProgressTracker;
+                edptNtwrkStatsTable.GenerateLoaderFiles();
             }
         }
 

@@ -28,7 +28,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         {
             // A parameters object of another type leaves this null, and the next line then throws.
             this.ActivitySpecificParameters = parameters as M2MEndpointsActivityTableFormatterParameters;
-            this.SPUSimIpAddressProperty = ActivitySpecificParameters.SPUSimAddress; 
+            this.SPUSimIpAddress = ActivitySpecificParameters.SPUSimAddress; 
             // The range is inclusive. A maximum below the minimum makes this zero or negative, and
             // a zero count makes the modulo in GetEndpointRecord throw DivideByZeroException.
             this.TotalCollectors = ActivitySpecificParameters.MaximumCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
@@ -55,7 +55,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         {
             // The estimate is the format length plus 7 characters for each of seven placeholders,
             // minus 24, plus 2 for the line break.
-            get { return format.Length + 7 + 7 + 7 + 7 + 7 + 7 + 7 - 24 + 2; }
+            get { return format.Length + SpecifierLength * 7 - 24 + NewLineSize; }
         }
 
         /// <summary>
@@ -113,17 +113,15 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
                               this.ActivitySpecificParameters.MinimumCollectorID;
             // Argument order follows format indexes {0} to {4}, so the IP address ({3}) comes
             // before the collector ID ({2}) in the row.
-            return string.Format(this.TableDataFormat, new object[] { 
-                endpointID, 
+            return string.Format(this.TableDataFormat, endpointID, 
                 serialNumber, 
                 collectorID, 
-                SPUSimIpAddressProperty,
-                ActivitySpecificParameters.DvcPrtclMapId
-            });
+                SPUSimIpAddress,
+                ActivitySpecificParameters.DvcPrtclMapId);
         }
 
         /// <summary> SPU Simulation IP Address.</summary>
-        private string SPUSimIpAddressProperty { get; set; }
+        private string SPUSimIpAddress { get; set; }
 
         /// <summary>
         /// Gets the table columns to be added in the data file based on the mapping information between the Excel workbook and the underlying target table.
@@ -133,11 +131,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M
         /// </returns>
         protected override string GetTableColumns()
         {
-            string strDataFileColumns;
-
-            strDataFileColumns = "ENDPOINTID, SERIALNUMBER, IPADDRESS, STATUSCODEID, COLLECTORID, ADDRESSTYPEID, FIRMWAREVERSION, ZIGBEEFIRMWAREVERSION, DCWVERSION, INTLMOBILESTATIONID, MODEMSERIALNUMBER, INTGCIRCUITCARDID, MOBILESTATIONISDN, MACADDRESS, DVCPRTCLMAPID";
-
-            return strDataFileColumns;
+            return "ENDPOINTID, SERIALNUMBER, IPADDRESS, STATUSCODEID, COLLECTORID, ADDRESSTYPEID, FIRMWAREVERSION, ZIGBEEFIRMWAREVERSION, DCWVERSION, INTLMOBILESTATIONID, MODEMSERIALNUMBER, INTGCIRCUITCARDID, MOBILESTATIONISDN, MACADDRESS, DVCPRTCLMAPID";
         }
     }
 }

@@ -62,10 +62,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
             {
                 GenerateCleanupScripts();
             }
-            catch (Exception genEx)
+            catch (Exception ex)
             {
                 string msg = "Error in generating the Clean up scripts; Loading Activity Aborted !!";
-                throw new Exception(msg, genEx);
+                throw new Exception(msg, ex);
             }
 
             return true;

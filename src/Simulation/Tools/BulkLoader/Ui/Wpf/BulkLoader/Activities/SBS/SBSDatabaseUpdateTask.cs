@@ -86,10 +86,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
                 global::BulkLoader.ConfigIdentifier.AlterSequence("ENDPOINTS_ENDPOINTID_SEQ", ConnectionString, Parameters.MeterCount + 2 * Parameters.CollectorCount, false, 0);
                 global::BulkLoader.ConfigIdentifier.AlterSequence("COLLECTORS_COLLECTORID_SEQ", ConnectionString, Parameters.CollectorCount, false, 0);
             }
-            catch (System.Exception exEx)
+            catch (System.Exception ex)
             {
                 string sqlAlterSequenceMsg = "Error in Updating Sequences";
-                throw new System.Exception(sqlAlterSequenceMsg, exEx);
+                throw new System.Exception(sqlAlterSequenceMsg, ex);
             }
             return true;
         }

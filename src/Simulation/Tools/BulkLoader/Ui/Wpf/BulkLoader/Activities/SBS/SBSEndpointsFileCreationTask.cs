@@ -88,7 +88,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS
                 System.IO.TextWriter writer = new System.IO.StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
                 // The error is logged with its stack trace before being wrapped, so the log keeps
                 // the detail even when the caller only shows the outer message.
-                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
+                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
                 writer.WriteLine();
                 writer.Close();
 

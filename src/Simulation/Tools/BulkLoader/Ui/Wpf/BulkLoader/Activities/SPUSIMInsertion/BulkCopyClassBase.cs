@@ -68,9 +68,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         {
             DateTime start = System.DateTime.Now;
             // do any flush first configured
-            foreach (BulkCopyClassBase base1 in flushFirstObjects)
+            foreach (BulkCopyClassBase bulkCopyClass in flushFirstObjects)
             {
-                base1.Flush();
+                bulkCopyClass.Flush();
             }
             IBulkLoad bulkLoader = null;
             try

@@ -168,10 +168,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             {
                 // Appends the error and stack trace to ProgressTracker.txt in the activity folder,
                 // then rethrows wrapped so the caller aborts the load.
-                TextWriter _testData = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
-                _testData.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message.ToString(), ex.StackTrace.ToString()));
-                _testData.WriteLine();
-                _testData.Close();
+                TextWriter writer = new StreamWriter(Parameters.FolderPath + "\\ProgressTracker.txt", true);
+                writer.Write(string.Format("Task- {0} Progress [Error] : {1} - \n'{2}", Name, ex.Message, ex.StackTrace));
+                writer.WriteLine();
+                writer.Close();
                 throw new Exception("Error in generating data file for tables; Loading Activity Aborted !!", ex);
             }
             return true;
@@ -226,11 +226,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
                 int collectorDeviceId = 2 * (nextSpuSimulatorId - parameters.MinimumCollectorID) + (parameters.StartingEndPointID - 2 * parameters.SBSCollectorsCount);
                 dr[0] = nextSpuSimulatorId;
                 dr[1] = nextSpuSimulatorId;
-                dr[6] = (int)1;
-                dr[16] = (int)1800;
+                dr[6] = 1;
+                dr[16] = 1800;
                 dr[14] = "http://eventhost.example/EventListener/RfService2.ashx";
                 dr[15] = "http://eventhost.example/EventListener/RFListener.asmx";
-                dr[20] = (int)1;
+                dr[20] = 1;
                 dr[8] = false;
                 // The name and all three collector side rows use deviceId + 1, so they share one
                 // serial. For example, 994 gives SBS995 with endpoint rows keyed 995.
@@ -253,11 +253,11 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
                 dr = spuSimParametersBulkCopy.NewBulkCopyTableRow();
                 dr[0] = nextSpuSimulatorId;
                 dr[1] = nextSpuSimulatorId;
-                dr[6] = (int)1;
-                dr[16] = (int)1800;
+                dr[6] = 1;
+                dr[16] = 1800;
                 dr[14] = "http://eventhost.example/EventListener/RfService2.ashx";
                 dr[15] = "http://eventhost.example/EventListener/RFListener.asmx";
-                dr[20] = (int)1;
+                dr[20] = 1;
                 dr[8] = false;
                 // M2M collectors use their simulator id as both the device id and the name suffix.
                 dr[13] = String.Format("CellTower{0}", nextSpuSimulatorId);
@@ -317,7 +317,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             DataRow dr = spuSimDataDfnLatValuesBulkCopy.NewBulkCopyTableRow();
             // Each endpoint gets three rows, keyed 1, 304 and 5514 in column 1, all pointing to
             // the same simulator.
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             dr[1]=1;
             dr[2]=0;
             dr[3] = new DateTime(DateTime.Now.Year, 1, 1);
@@ -325,7 +325,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             spuSimDataDfnLatValuesBulkCopy.AddBulkCopyRow(dr);
 
             dr = spuSimDataDfnLatValuesBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             dr[1] = 304;
             dr[2] = 0;
             dr[3] = new DateTime(DateTime.Now.Year, 1, 1);
@@ -333,7 +333,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             spuSimDataDfnLatValuesBulkCopy.AddBulkCopyRow(dr);
 
             dr = spuSimDataDfnLatValuesBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             dr[1] = 5514;
             dr[2] = 0;
             dr[3] = new DateTime(DateTime.Now.Year, 1, 1);
@@ -345,8 +345,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         private void GenerateSpuSimEndPtAllocationEntry(int serialNumber, int spuSimulatorId)
         {
             DataRow dr = spuSimEndPtAllocationBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
-            dr[1] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
+            dr[1] = serialNumber;
             dr[10] = 9;
             dr[2] = 0;
             dr[3] = 'A';
@@ -356,7 +356,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             dr[7] = spuSimulatorId;
             dr[8] = false;
             dr[9] = 2794;
-            dr[11] = Convert.ToInt32(serialNumber);
+            dr[11] = serialNumber;
             dr[12] = 6.1;
             spuSimEndPtAllocationBulkCopy.AddBulkCopyRow(dr);
 
@@ -366,8 +366,8 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         private void GenerateSpuSimEndPtAllocationCollectorEntry(int serialNumber,int spuSimulatorId)
         {
             DataRow dr = spuSimEndPtAllocationBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
-            dr[1] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
+            dr[1] = serialNumber;
             dr[10] = 13;
             dr[2] = 0;
             dr[3] = 'A';
@@ -377,7 +377,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             dr[7] = spuSimulatorId;
             dr[8] = false;
             dr[9] = DBNull.Value;
-            dr[11] = Convert.ToInt32(serialNumber);
+            dr[11] = serialNumber;
             // Column 12 holds a string for collectors but the number 6.1 for endpoints. Both must
             // convert to the destination column's type.
             dr[12] = "2.0.0_b15";
@@ -389,41 +389,41 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         private void GenerateSpuSimEndPtEncryptionInfoEntry(int serialNumber)
         {
             DataRow dr = spuSimEndPtEncryptInfoBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
-            dr[1] = (int)1;
+            dr[0] = serialNumber;
+            dr[1] = 1;
             dr[2] = DBNull.Value;
             dr[6] = DBNull.Value;
-            dr[3] = (int)0;
-            dr[7] = (int)0;
-            dr[4] = (int)8;
+            dr[3] = 0;
+            dr[7] = 0;
+            dr[4] = 8;
             spuSimEndPtEncryptInfoBulkCopy.AddBulkCopyRow(dr);
 
         }
         private void GenerateSpuSimEndPtEncryptionInfoCollectorEntry(int serialNumber)
         {
             DataRow dr = spuSimEndPtEncryptInfoBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             // Differs from the endpoint encryption row only in column 1, which is 0 here and 1 for
             // endpoints.
-            dr[1] = (int)0;
+            dr[1] = 0;
             dr[2] = DBNull.Value;
             dr[6] = DBNull.Value;
-            dr[3] = (int)0;
-            dr[7] = (int)0;
-            dr[4] = (int)8;
+            dr[3] = 0;
+            dr[7] = 0;
+            dr[4] = 8;
             spuSimEndPtEncryptInfoBulkCopy.AddBulkCopyRow(dr);
 
         }
         private void GenerateSpuSimEndPtPropertiesEntry(int serialNumber)
         {
             DataRow dr = spuSimEndPtPropertiesBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             dr[1] = Parameters.HWModelID;
             dr[2] = Parameters.MeterModelID;
             dr[3] = DBNull.Value;
             dr[4] = 100;
             dr[5] = 7;
-            dr[6] = (int)1;
+            dr[6] = 1;
             dr[7] = 1;
             dr[8] = 0;
             dr[9] = 1;
@@ -435,14 +435,14 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
             dr[16] = 111;
             // Column 13 is set twice. Only this last value, 1, is kept.
             dr[13] = 1;
-            dr[14] = (int)2;
-            dr[18] = (int)1;
+            dr[14] = 2;
+            dr[18] = 1;
             spuSimEndPtPropertiesBulkCopy.AddBulkCopyRow(dr);
         }
         private void GenerateSpuSimEndPtPropertiesCollectorEntry(int serialNumber)
         {
             DataRow dr = spuSimEndPtPropertiesBulkCopy.NewBulkCopyTableRow();
-            dr[0] = Convert.ToInt32(serialNumber);
+            dr[0] = serialNumber;
             // Collector property rows use fixed model ids instead of the HWModelID and
             // MeterModelID parameters, and their timestamp is UTC rather than local time.
             dr[1] = 65621;

@@ -34,7 +34,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
             get
             {
                 // Estimated record length, used by the base class to size its write buffer.
-                return format.Length+7 -3 + 2;
+                return format.Length + SpecifierLength -3 + NewLineSize;
             }
         }
 

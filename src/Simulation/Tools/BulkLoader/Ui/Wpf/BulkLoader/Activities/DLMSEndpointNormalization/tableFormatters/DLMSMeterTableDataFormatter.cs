@@ -33,7 +33,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.DLMS
         protected override int RecordSize
         {
             // Estimated record length, used by the base class to size its write buffer.
-            get { return format.Length+7+7-6 + 2; }
+            get { return format.Length + SpecifierLength * 2-6 + NewLineSize; }
         }       
 
         protected override string TableDataFormat

@@ -43,7 +43,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.KeyC
         protected override int RecordSize
         {
             //2-byte for the end '\r' and '\n'.
-            get { return format.Length + 7 + 7 + 7 - 9 + 2; }
+            get { return format.Length + SpecifierLength * 3 - 9 + NewLineSize; }
         }
 
         protected override string TableName

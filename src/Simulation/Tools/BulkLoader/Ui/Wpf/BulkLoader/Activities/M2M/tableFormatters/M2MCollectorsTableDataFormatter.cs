@@ -41,7 +41,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         {
             // The estimate is the format length plus 7+7 characters per ID, minus 6 placeholder
             // characters, plus 2 for the line break. For "{0},{0}" that gives 7+14-6+2 = 17.
-            get { return format.Length + 7 + 7 - 6 + 2; }
+            get { return format.Length + SpecifierLength * 2 - 6 + NewLineSize; }
         }
 
         /// <summary>
@@ -107,10 +107,10 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
 
                 // The last pass writes only what remains. For example, with a buffer of 1000 and
                 // 2500 IDs, the passes write 1000, 1000 and 500.
-                int rec2Write = maxCollectorID - currentCollectorID + 1 > this.BufferSize ? this.BufferSize : maxCollectorID - currentCollectorID + 1;
+                int recordsToWrite = maxCollectorID - currentCollectorID + 1 > this.BufferSize ? this.BufferSize : maxCollectorID - currentCollectorID + 1;
 
 
-                for (int i = 0; i < rec2Write; i++)
+                for (int i = 0; i < recordsToWrite; i++)
                 {
                     data.Append(this.GetEndpointRecord(currentCollectorID + i, currentCollectorID + i));
                     data.AppendLine();
@@ -158,11 +158,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </returns>
         protected override string GetTableColumns()
         {
-            string strDataFileColumns;
-
-            strDataFileColumns = "COLLECTORID,NAME";
-
-            return strDataFileColumns;
+            return "COLLECTORID,NAME";
         }
     }
 }

@@ -37,7 +37,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </value>
         protected override int RecordSize
         {
-            get { return format.Length + 7 + 7 + 7 + 7 + 7 + 7 - 18 + 2; }
+            get { return format.Length + SpecifierLength * 6 - 18 + NewLineSize; }
         }
 
         /// <summary>
@@ -80,8 +80,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
             this.CurrentCommandLogId = eventLogParameters.MaxEventID;
             // The date is written into the format once, while the other placeholders are rewritten
             // as themselves. "{0}," has only index 0, so the extra arguments are ignored.
-            this.format = string.Format(this.format, new object[] {
-                "{0}", "{1}", "{2}", eventLogParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), "{4}", "{5}", "{6}" });
+            this.format = string.Format(this.format, "{0}", "{1}", "{2}", eventLogParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), "{4}", "{5}", "{6}");
         }
 
         /// <summary>
@@ -94,15 +93,13 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </returns>
         protected override string GetEndpointRecord(int endpointID, int serialNumber)
         {
-            string strDataFileRecord = string.Format(this.TableDataFormat, new object[] { 
-                this.CurrentCommandLogId + 1, 
+            string strDataFileRecord = string.Format(this.TableDataFormat, this.CurrentCommandLogId + 1, 
                 this.CurrentCommandLogId + 2,
                 this.CurrentCommandLogId + 3,
                 endpointID, 
                 endpointID, 
                 "C - 0", 
-                "10.91.42.194"        
-            });
+                "10.91.42.194");
 
             // Each record uses three consecutive IDs. For example, from 100 the first record uses
             // 101 to 103, and the next one starts at 104.
@@ -119,11 +116,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </returns>
         protected override string GetTableColumns()
         {
-            string strDataFileColumns;
-
-            strDataFileColumns = "COMMANDLOGID,COMMANDID,MESSAGEID,CORRELATIONDTM,ISSUEDUTC,PACKETCONTENTS,COMMANDSTATUSCODEID,COLLECTORID,PRIORITY,ENDPOINTID,RETRYCOUNT,CALLBACKSERVICE";
-
-            return strDataFileColumns;
+            return "COMMANDLOGID,COMMANDID,MESSAGEID,CORRELATIONDTM,ISSUEDUTC,PACKETCONTENTS,COMMANDSTATUSCODEID,COLLECTORID,PRIORITY,ENDPOINTID,RETRYCOUNT,CALLBACKSERVICE";
         }
     }
 }

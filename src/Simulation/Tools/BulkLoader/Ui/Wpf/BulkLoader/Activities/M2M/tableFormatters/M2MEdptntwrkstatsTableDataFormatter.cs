@@ -43,7 +43,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         {
             // The estimate is the format length plus 7+7, minus 6, plus 2 for the line break; the
             // length already includes the formatted date.
-            get { return format.Length + 7 + 7 - 6 + 2;}
+            get { return format.Length + SpecifierLength * 2 - 6 + NewLineSize;}
         }
 
         /// <summary>
@@ -109,13 +109,9 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </returns>
         protected override string GetTableColumns()
         {
-            string strDataFileColumns;
-
             // The format fills three values per row, so LASTHRTBEATRQSTDTM is left empty by the
             // trailing comma.
-            strDataFileColumns = "ENDPOINTID, LASTRCVDRSSINUM, LASTPKTRCVDDTM, LASTHRTBEATRQSTDTM";
-
-            return strDataFileColumns;
+            return "ENDPOINTID, LASTRCVDRSSINUM, LASTPKTRCVDDTM, LASTHRTBEATRQSTDTM";
         }
     }
 }

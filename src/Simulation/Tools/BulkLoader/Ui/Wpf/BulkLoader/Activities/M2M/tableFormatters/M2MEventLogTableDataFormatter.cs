@@ -37,7 +37,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </value>
         protected override int RecordSize
         {
-            get { return format.Length + 7 + 7 + 7 + 7 + 7 + 7 - 18 + 2; }
+            get { return format.Length + SpecifierLength * 6 - 18 + NewLineSize; }
         }
 
         /// <summary>
@@ -84,8 +84,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
             // Index 3 is replaced by the formatted date, and indexes 4 to 7 shift down to 3 to 6.
             // As a result, the per-record arguments are IDs 0 to 2, then serial number, collector
             // name, IP address and endpoint ID.
-            this.format = string.Format(this.format, new object[] { 
-                "{0}", "{1}", "{2}", eventLogParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), "{3}", "{4}", "{5}", "{6}" });
+            this.format = string.Format(this.format, "{0}", "{1}", "{2}", eventLogParameters.ActivityDateTime.ToString(parameters.DateTimeFormat), "{3}", "{4}", "{5}", "{6}");
         }
         
         /// <summary>
@@ -100,15 +99,13 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         {
             // One call yields three lines separated by CRLF, one row for each of the three events
             // for this endpoint.
-            string strDataFileRecord = string.Format(this.TableDataFormat, new object[] { 
-                this.CurrentEventID + 1, 
+            string strDataFileRecord = string.Format(this.TableDataFormat, this.CurrentEventID + 1, 
                 this.CurrentEventID + 2,
                 this.CurrentEventID + 3,
                 serialNumber, 
                 "C - 0", 
                 "10.91.42.194",
-                endpointID
-            });
+                endpointID);
 
             // Each endpoint uses three event IDs. For example, from 100 they are 101 to 103, and
             // the next endpoint starts at 104.
@@ -125,11 +122,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.M2M.
         /// </returns>
         protected override string GetTableColumns()
         {
-            string strDataFileColumns;
-
-            strDataFileColumns = "EVENTLOGID,LOGTIME,ENDPOINTID,COLLECTORID,EVENTTYPEID,EVENTTEXT,EVENTDATE";
-
-            return strDataFileColumns;
+            return "EVENTLOGID,LOGTIME,ENDPOINTID,COLLECTORID,EVENTTYPEID,EVENTTEXT,EVENTDATE";
         }
     }
 }

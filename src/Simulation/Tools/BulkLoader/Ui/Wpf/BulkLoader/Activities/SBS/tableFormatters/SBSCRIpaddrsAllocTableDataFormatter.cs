@@ -27,7 +27,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         /// Rough per-row capacity used to presize the buffer, not an exact length. For example, the
         /// 31-character format gives 31 + 7 + 7 - 6 + 2 = 41 characters per row.
         /// </summary>
-        protected override int RecordSize => format.Length + 7 + 7 - 6 + 2;
+        protected override int RecordSize => format.Length + SpecifierLength * 2 - 6 + NewLineSize;
         protected override string TableDataFormat => format;
         protected override string TableName => "Collectoripaddressalloc";
         protected override int NoOfEndpointPerFileChunk => 1000000;

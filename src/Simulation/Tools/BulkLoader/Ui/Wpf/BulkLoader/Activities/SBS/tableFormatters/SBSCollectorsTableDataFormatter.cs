@@ -27,7 +27,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         {
             ActivitySpecificParameters = parameters as SBSCollectorsTableFormatterParameters;
         }
-        protected override int RecordSize => format.Length + 7 + 7 - 6 + 2;
+        protected override int RecordSize => format.Length + SpecifierLength * 2 - 6 + NewLineSize;
         protected override string TableDataFormat => format;
         protected override string TableName => "Collectors";
         protected override int NoOfEndpointPerFileChunk => 1000000;

@@ -22,21 +22,21 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         private string format = "{0},{1},{2},{3},{4},{5},{6}";
         private int TotalCollectors { get; set; }
         private int SpuIdRepeaters { get; set; }
-        private int EndpointTypeIdProperty { get; set; }
+        private int EndpointTypeId { get; set; }
 
         public SBSEndpointsTableDataFormatter(TableFormatterParameters parameters) : base(parameters)
         {
             ActivitySpecificParameters = parameters as SBSEndpointsActivityTableFormatterParameters;
-            EndpointTypeIdProperty = ActivitySpecificParameters.EndpointTypeID;
+            EndpointTypeId = ActivitySpecificParameters.EndpointTypeID;
             // The endpoint type is baked into the format once, as a constant. The later
             // placeholders are renumbered so that {4} is the MAC address and {5} is the map ID.
-            format = string.Format(format, "{0}", "{1}", "{2}", "{3}", EndpointTypeIdProperty, "{4}", "{5}");
+            format = string.Format(format, "{0}", "{1}", "{2}", "{3}", EndpointTypeId, "{4}", "{5}");
             // This counts collectors inclusively. For example, IDs 10..19 give 10.
             TotalCollectors = ActivitySpecificParameters.MaximumCollectorID - ActivitySpecificParameters.MinimumCollectorID + 1;
         }
 
-        protected override int NoOfEndpointPerFileChunk => 1000_000;
-        protected override int RecordSize => format.Length + 7 + 7 + 7 + 7 + 7 + 7 + 7 + 7 - 21 + 2;
+        protected override int NoOfEndpointPerFileChunk => 1_000_000;
+        protected override int RecordSize => format.Length + SpecifierLength * 8 - 21 + NewLineSize;
         protected override string TableDataFormat => format;
 
         protected override string TableName => "Endpoints";

@@ -29,7 +29,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         }
 
         protected override int NoOfEndpointPerFileChunk => 500_000;
-        protected override int RecordSize => format.Length + 112 - 48 + 2;
+        protected override int RecordSize => format.Length + 112 - 48 + NewLineSize;
         protected override string TableDataFormat => format;
         protected override string TableName => "Endpoints";
 

@@ -33,7 +33,7 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SBS.
         }
 
         protected override int NoOfEndpointPerFileChunk => 1_000_000;
-        protected override int RecordSize => format.Length + 7 - 3 + 2;
+        protected override int RecordSize => format.Length + SpecifierLength - 3 + NewLineSize;
         protected override string TableDataFormat => format;
         protected override string TableName => "LAYERINFO";
 

@@ -28,45 +28,45 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         protected override void InitBulkCopyTable()
         {
             bulkCopyTable = new DataTable("SPUSimulationDataDfnLatValues");
-            DataColumn dfnAddr = new DataColumn("endPointId", typeof(int));
-            dfnAddr.AllowDBNull = false;
+            DataColumn dataColumn = new DataColumn("endPointId", typeof(int));
+            dataColumn.AllowDBNull = false;
             // Required columns default to DBNull, so any row that does not set them is rejected
             // when it is added to the table.
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("dataDefinitionId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("dataDefinitionId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("latestValue", typeof(decimal));
-            dfnAddr.AllowDBNull = false;
+            dataColumn = new DataColumn("latestValue", typeof(decimal));
+            dataColumn.AllowDBNull = false;
             // latestValue defaults to 0, so rows may leave it unset.
-            dfnAddr.DefaultValue = 0;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn.DefaultValue = 0;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("latestValueDate", typeof(DateTime));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("latestValueDate", typeof(DateTime));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
             // Unlike latestValue, this column is int rather than decimal, so any value stored here
             // must be a whole number.
-            dfnAddr = new DataColumn("previousLatestValue", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("previousLatestValue", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("currentIntervalCount", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("currentIntervalCount", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("spuSimulatorId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("spuSimulatorId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
         }
     }
 }

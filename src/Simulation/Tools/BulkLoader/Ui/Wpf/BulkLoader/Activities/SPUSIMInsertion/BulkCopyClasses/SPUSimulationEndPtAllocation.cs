@@ -38,75 +38,75 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         protected override void InitBulkCopyTable()
         {
             bulkCopyTable = new DataTable("SPUSimulationEndPtAllocation");
-            DataColumn dfnAddr = new DataColumn("endpointAllocationId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            DataColumn dataColumn = new DataColumn("endpointAllocationId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("endPointId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("endPointId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("channel", typeof(int));
-            dfnAddr.AllowDBNull = false;
+            dataColumn = new DataColumn("channel", typeof(int));
+            dataColumn.AllowDBNull = false;
             // Non-null columns with real defaults (channel 0, phase 'A', packet count 0, state
             // 'P', noiseOnly false) can be left unset. Non-null columns that default to DBNull
             // cannot.
-            dfnAddr.DefaultValue = 0;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn.DefaultValue = 0;
+            bulkCopyTable.Columns.Add(dataColumn);
 
             // char columns hold exactly one character. Longer codes would need a string column.
-            dfnAddr = new DataColumn("phase", typeof(char));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = 'A';
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("phase", typeof(char));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = 'A';
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("lastPacketEndDate", typeof(DateTime));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("lastPacketEndDate", typeof(DateTime));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("packetNumSinceReset", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = 0;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("packetNumSinceReset", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = 0;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("chState", typeof(char));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = 'P';
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("chState", typeof(char));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = 'P';
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("spuSimulatorId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("spuSimulatorId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("noiseOnly", typeof(Boolean));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = false;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("noiseOnly", typeof(Boolean));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = false;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("configurationGroupId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("configurationGroupId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("endPointTypeId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("endPointTypeId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("meterId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("meterId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
             // Only firmwareVersion is a string column. It may be left null.
-            dfnAddr = new DataColumn("firmwareVersion", typeof(string));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("firmwareVersion", typeof(string));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
         }
     }
 }

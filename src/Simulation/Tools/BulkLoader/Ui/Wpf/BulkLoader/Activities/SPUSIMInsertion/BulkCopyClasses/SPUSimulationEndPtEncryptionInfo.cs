@@ -33,49 +33,49 @@ namespace PrireVik.Simulation.Tools.BulkLoader.Ui.Wpf.BulkLoader.Activities.SPUS
         protected override void InitBulkCopyTable()
         {
             bulkCopyTable = new DataTable("SPUSimulationEndPtEncryptionInfo");
-            DataColumn dfnAddr = new DataColumn("endPointId", typeof(int));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            DataColumn dataColumn = new DataColumn("endPointId", typeof(int));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("encryptionMode", typeof(Int16));
-            dfnAddr.AllowDBNull = false;
+            dataColumn = new DataColumn("encryptionMode", typeof(Int16));
+            dataColumn.AllowDBNull = false;
             // encryptionMode defaults to 0, and both key types default to 1. Only endPointId must
             // always be supplied.
-            dfnAddr.DefaultValue = 0;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn.DefaultValue = 0;
+            bulkCopyTable.Columns.Add(dataColumn);
 
             // Key IDs, the HMAC length and the segment key set are nullable, so a row with no key
             // assigned is still valid.
-            dfnAddr = new DataColumn("encryptionKeyId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("encryptionKeyId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("encryptionKeyType", typeof(Int16));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = 1;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("encryptionKeyType", typeof(Int16));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = 1;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("hmacLength", typeof(Int16));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("hmacLength", typeof(Int16));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("segmentKeySetId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("segmentKeySetId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("decryptionKeyId", typeof(int));
-            dfnAddr.AllowDBNull = true;
-            dfnAddr.DefaultValue = DBNull.Value;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("decryptionKeyId", typeof(int));
+            dataColumn.AllowDBNull = true;
+            dataColumn.DefaultValue = DBNull.Value;
+            bulkCopyTable.Columns.Add(dataColumn);
 
-            dfnAddr = new DataColumn("decryptionKeyType", typeof(Int16));
-            dfnAddr.AllowDBNull = false;
-            dfnAddr.DefaultValue = 1;
-            bulkCopyTable.Columns.Add(dfnAddr);
+            dataColumn = new DataColumn("decryptionKeyType", typeof(Int16));
+            dataColumn.AllowDBNull = false;
+            dataColumn.DefaultValue = 1;
+            bulkCopyTable.Columns.Add(dataColumn);
         }
     }
 }
